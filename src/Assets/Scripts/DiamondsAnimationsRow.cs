@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class DiamondsAnimationsRow
+{
+    #region Fields
+
+    public DiamondsAnimation[] cardsAnimations;
+
+    #endregion
+}

@@ -1,0 +1,43 @@
+using System.Net;
+using System.Net.Mail;
+using System.Threading;
+
+public class EMail
+{
+    public static void SendSupport(string message, string mail)
+    {
+        var newMessage = string.Format("Support Mail - {0} Message - {1}", mail, message);
+
+        Send(newMessage, "app-mail@mailer.example", "Support");
+    }
+
+    public static void Send(string message)
+    {
+        Send(message, "app-mail@mailer.example", "MultiSlot application rate");
+    }
+
+    public static void Send(string message, string toMail, string subject)
+    {
+        ThreadPool.QueueUserWorkItem(methodInfo =>
+        {
+            var fromAddress = new MailAddress("app-mail@mailer.example");
+
+            var msg = new MailMessage {From = fromAddress};
+
+            msg.To.Add(toMail);
+            msg.Subject = subject;
+            msg.Body = message;
+
+            var smtp = new SmtpClient("smtp.gmail.com")
+            {
+                Port = 587,
+                Credentials = new NetworkCredential(
+                    "app-mail@mailer.example",
+                    "SMTP_PASSWORD"),
+                EnableSsl = true
+            };
+
+            smtp.Send(msg);
+        });
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CardPrefabInformation
+{
+    public UnityEngine.GameObject card;
+    public int key;
+}

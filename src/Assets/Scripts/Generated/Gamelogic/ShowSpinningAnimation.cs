@@ -1,0 +1,92 @@
+using HutongGames.PlayMaker;
+using Dranera.Unity.Actions;
+
+[ActionCategory("Multi slot")]
+public class ShowSpinningAnimation : GameStateFsmAction
+{
+	private bool precessPressed = true;
+	public FsmEvent noCoins;
+
+	private void FireEvent(FsmEvent fsmEvent)
+	{
+		if (fsmEvent != null)
+		{
+			Fsm.Event(fsmEvent);
+		}
+	}
+
+	public override void OnEnter()
+	{
+		base.OnEnter();
+
+		//init
+		precessPressed = false;
+
+		var canSpin = GameLogic.CheckSpinOpportunity();
+		betController.UpdateView();
+
+		if (canSpin)
+		{
+			// play
+			Spin();
+		}
+		else
+		{
+            coinsController.ShowOutOfCoinsPopup();
+
+			precessPressed = true;
+
+			// exit
+			FireEvent(noCoins);
+			FinishState();
+		}
+
+		//reset
+		spinButtonController.Pressed = false;
+	}
+
+	private void Spin()
+	{
+		var spin = GameLogic.Spin();
+		
+		slotsController.AnimationFinish += SlotsController_AnimationFinish;
+		if (spin.NeedToPlayDramaticAnimation)
+		{
+			slotsController.AnimateDramatically(spin.Columns, spin.ColumnNumberWithSecondScatter);
+		}
+		else
+		{
+			slotsController.Animate(spin.Columns);
+		}
+
+		diamondsController.ShowDiamondsMovingFromSpinButton();
+        coinsController.UpdateView();
+	}
+
+	private void Stop()
+	{
+		precessPressed = true;
+		
+		// 1. slot controller stop
+		slotsController.Stop();
+
+		spinButtonController.Pressed = false;
+        spinButtonController.IsButtonEnable = false;
+	}
+
+	public override void OnUpdate()
+	{
+		base.OnUpdate ();
+
+		if (spinButtonController.Pressed && !precessPressed)
+		{
+			Stop();
+		}
+	}
+
+	void SlotsController_AnimationFinish()
+	{
+		slotsController.AnimationFinish -= SlotsController_AnimationFinish;
+		FinishState();
+	}
+}

@@ -1,0 +1,4 @@
+public class CoinsCardOfFate : CardOfFate
+{
+    public FateItem fateItem;
+}

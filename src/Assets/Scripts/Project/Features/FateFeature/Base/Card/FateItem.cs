@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FateItem
+{
+    public string coinsBonusKey;
+    public string spriteName;
+    public string titleKey;
+}
