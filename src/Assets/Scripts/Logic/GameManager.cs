@@ -444,6 +444,7 @@ private void readConfig(IConfigmanager cm)
 			
 			if (int.TryParse(session.getValue("left_freespin"), out c))
 			{
+				game.setLeftFreespin(c);
 			}
 			
 			if (int.TryParse(session.getValue("multiplier"), out mp))
@@ -459,6 +460,7 @@ private void readConfig(IConfigmanager cm)
 			if (TryParseGameState(session.getValue("currentstate"), out state_current)
 			    && TryParseGameState(session.getValue("nextstate"), out state_next))
 			{
+				game.setState(state_current, state_next);
 			}
 			
 			double level = Util.floatval(session.getValue("level"));

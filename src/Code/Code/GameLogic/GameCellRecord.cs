@@ -1,0 +1,8 @@
+namespace GameLogic
+{
+    public struct GameCellRecord
+    {
+        public int col;
+        public int row;
+    }
+}

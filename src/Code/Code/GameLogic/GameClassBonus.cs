@@ -1,0 +1,9 @@
+namespace GameLogic
+{
+    public enum GameClassBonus
+    {
+        cbCoins,
+        cbBigBetlevel,
+        cbExp
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameLogic
+{
+    public struct GameClassWinAndPerc
+    {
+        public GameClassWin type;
+        public double perc;
+        public double avgWin;
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameLogic
+{
+    public enum GameLevelScenMode
+    {
+        smEmpty,
+        smPayout,
+        smCoins,
+        smSpin
+    }
+}

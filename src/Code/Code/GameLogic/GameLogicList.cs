@@ -1,0 +1,10 @@
+namespace GameLogic
+{
+    public enum GameLogicList
+    {
+        glMythicMaiden,
+        glAngler,
+        glJackHammer,
+        glStarburst
+    }
+}

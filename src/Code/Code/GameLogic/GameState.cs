@@ -1,0 +1,9 @@
+namespace GameLogic
+{
+    public enum GameState
+    {
+        gsBasic = 0,
+        gsNormal = gsBasic,
+        gsFreespin = 1
+    }
+}

@@ -1,0 +1,425 @@
+using System;
+using System.Linq;
+using System.Text;
+using GameLogic;
+using Xunit;
+
+namespace MultiSlot.Tests
+{
+    public class GameLogicTests
+    {
+        private const int W = 1;
+
+        private static GameWinRecord Line(GameManager manager, int betline)
+        {
+            return manager.getListWin().FirstOrDefault(r => r.type == GameTypeWin.wtBetline && r.betline_id == betline);
+        }
+
+        private static bool HasTotal(GameManager manager, GameTypeWin type)
+        {
+            return manager.getTotalWin().Any(r => r.type == type);
+        }
+
+        [Fact]
+        public void Spin_takes_the_bet_and_pays_line_wins_by_bet_level()
+        {
+            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            var strips = TestIO.Strips("mythicmaiden", "roller");
+            TestIO.Force(manager, TestIO.At(strips, 1, 3, W, W, W, W, W));
+            int coins = manager.getCoins();
+            int bet = manager.getBetValue();
+
+            Assert.True(manager.turn());
+
+            var line = Line(manager, 0);
+            Assert.Equal(5000 * manager.getBetLevel() / 100, line.value);
+            Assert.Equal(GameClassWin.cw5OfKind, line.classWin);
+            Assert.True(line.cells.All(c => c.win && c.row == 1));
+            Assert.Equal(coins - bet + manager.getCurrentWin(), manager.getCoins());
+        }
+
+        [Fact]
+        public void Scatters_start_free_spins_that_cost_nothing_and_end_back_in_basic()
+        {
+            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            var strips = TestIO.Strips("mythicmaiden", "roller");
+            TestIO.Force(manager, TestIO.At(strips, 0, 3, 0, 0, 0));
+
+            manager.turn();
+
+            Assert.Equal(10, manager.leftSpin());
+            Assert.Equal(GameState.gsBasic, manager.getCurrentState());
+            Assert.Equal(GameState.gsFreespin, manager.getNextState());
+            Assert.Contains(manager.getTotalWin(), r => r.type == GameTypeWin.wtFreespin && r.value == 10 && r.classWin == GameClassWin.cwFreeSpin);
+
+            for (int spin = 0; manager.getNextState() == GameState.gsFreespin; spin++)
+            {
+                Assert.True(spin < 100);
+                int coins = manager.getCoins();
+                manager.turn();
+                Assert.Equal(GameState.gsFreespin, manager.getCurrentState());
+                Assert.Equal(coins + manager.getCurrentWin(), manager.getCoins());
+            }
+            Assert.Equal(0, manager.leftSpin());
+
+            int before = manager.getCoins();
+            manager.turn();
+            Assert.Equal(GameState.gsBasic, manager.getCurrentState());
+            Assert.Equal(before - manager.getBetValue() + manager.getCurrentWin(), manager.getCoins());
+        }
+
+        [Fact]
+        public void Multiplier_from_scatters_in_free_spins_multiplies_wins_until_they_end()
+        {
+            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            var basic = TestIO.Strips("mythicmaiden", "roller");
+            var free = TestIO.Strips("mythicmaiden", "freespin_roller");
+            TestIO.Force(manager, TestIO.At(basic, 0, 3, 0, 0, 0), TestIO.At(free, 0, 3, 0, 0, 0, 0), TestIO.At(free, 1, 3, W, W, W, W, W));
+
+            manager.turn();
+            manager.turn();
+            Assert.Equal(2, manager.getCurrentMultipier());
+            manager.turn();
+            Assert.Equal(2 * 5000 * manager.getBetLevel() / 100, Line(manager, 0).value);
+
+            while (manager.getNextState() == GameState.gsFreespin) manager.turn();
+            Assert.Equal(2, manager.getCurrentMultipier());
+            manager.turn();
+            Assert.Equal(1, manager.getCurrentMultipier());
+        }
+
+        [Fact]
+        public void Angler_keeps_winning_wilds_for_the_next_spin()
+        {
+            var manager = TestIO.Start(GameLogicList.glAngler, new TestIO());
+            var strips = TestIO.Strips("angler", "roller");
+            TestIO.Force(manager, TestIO.At(strips, 1, 3, 5, W, 5));
+
+            manager.turn();
+            Assert.True(manager.is_freeze(1, 1));
+            Assert.Contains(manager.getFreezeList(), c => c.col == 1 && c.row == 1 && c.sym == W);
+
+            manager.turn();
+            Assert.Equal(W, manager.getRoller()[1][1]);
+        }
+
+        [Fact]
+        public void Starburst_wild_expands_and_respins_for_one_bet()
+        {
+            var manager = TestIO.Start(GameLogicList.glStarburst, new TestIO());
+            var strips = TestIO.Strips("starburst", "roller");
+            TestIO.Force(manager, TestIO.At(strips, 1, 3, 5, 6, W, 7, 8), TestIO.At(strips, 1, 3, 5, 5, 5, 5, 5));
+            int coins = manager.getCoins();
+
+            Assert.False(manager.turn());
+            Assert.Equal(3, manager.getFreezeList().Count);
+            Assert.True(manager.getFreezeList().All(c => c.col == 2 && c.sym == W));
+            Assert.Equal(coins, manager.getCoins());
+
+            Assert.True(manager.turn());
+            Assert.Equal(new[] { W, W, W }, new[] { manager.getRoller()[0][2], manager.getRoller()[1][2], manager.getRoller()[2][2] });
+            Assert.Empty(manager.getFreezeList());
+            Assert.Equal(coins - manager.getBetValue() + manager.getCurrentWin(), manager.getCoins());
+        }
+
+        [Fact]
+        public void JackHammer_holds_winning_cells_and_respins_until_nothing_new_wins()
+        {
+            var manager = TestIO.Start(GameLogicList.glJackHammer, new TestIO());
+            var strips = TestIO.Strips("jackhammer", "roller");
+            var syms = Enumerable.Repeat(-1, 15).ToArray();
+            syms[1] = syms[4] = syms[7] = 9;
+            TestIO.Force(manager, TestIO.At(strips, 0, 1, syms));
+            int coins = manager.getCoins();
+
+            bool last = manager.turn();
+            Assert.False(last);
+            Assert.True(manager.is_hold(0, 1) && manager.is_hold(1, 1) && manager.is_hold(2, 1));
+            Assert.Equal(coins, manager.getCoins());
+
+            for (int spin = 0; !last; spin++)
+            {
+                Assert.True(spin < 20);
+                last = manager.turn();
+                Assert.Equal(9, manager.getRoller()[1][0]);
+                Assert.Equal(9, manager.getRoller()[1][2]);
+            }
+            Assert.False(manager.is_hold(0, 1));
+            Assert.Equal(coins - manager.getBetValue() + manager.getCurrentWin(), manager.getCoins());
+        }
+
+        [Fact]
+        public void Diamonds_and_spin_exp_raise_the_level_with_its_bonuses()
+        {
+            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            for (int spin = 0; !manager.getListWin().Any(r => r.classWin == GameClassWin.cwExpDiamond); spin++)
+            {
+                Assert.True(spin < 300);
+                manager.setExp(0);
+                manager.turn();
+                Assert.Equal(manager.getCurrentWinExp(), manager.getExp());
+            }
+            var diamond = manager.getListWin().First(r => r.classWin == GameClassWin.cwExpDiamond);
+            Assert.Equal(manager.getCurrentCrystalPriceExp(), diamond.value);
+            Assert.Equal(20, manager.getRoller()[diamond.cells[0].row][diamond.cells[0].col]);
+
+            manager.setExp(99);
+            int coins = manager.getCoins();
+            manager.turn();
+            Assert.True(manager.is_move_to_next_level());
+            Assert.Equal(1, manager.getCurrentLevel());
+            var bonus = manager.getBonus();
+            Assert.Contains(bonus, b => b.type == GameClassBonus.cbBigBetlevel && b.value == 3 && b.lastValue == 2);
+            Assert.Contains(bonus, b => b.type == GameClassBonus.cbExp && b.value == 15 && b.lastValue == 10);
+            Assert.Contains(bonus, b => b.type == GameClassBonus.cbCoins && b.value == 300);
+            Assert.Equal(coins - manager.getBetValue() + manager.getCurrentWin() + 300, manager.getCoins());
+
+            manager.turn();
+            Assert.False(manager.is_move_to_next_level());
+        }
+
+        [Fact]
+        public void Bet_moves_up_and_down_within_the_level()
+        {
+            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            Assert.Equal(2, manager.getBetLevel());
+            Assert.False(manager.is_allow_NextBetLevel());
+            Assert.Equal(2, manager.setNextBetLevel());
+            Assert.Equal(1, manager.setPrevBetLevel());
+            Assert.Equal(1, manager.setPrevBetLevel());
+
+            manager.setExp(300);
+            Assert.Equal(new[] { 1, 2, 3, 5 }, manager.getAllowBetlevels());
+            Assert.Equal(2, manager.setNextBetLevel());
+            Assert.Equal(3, manager.setNextBetLevel());
+            Assert.Equal(5, manager.setNextBetLevel());
+            Assert.Equal(5, manager.setNextBetLevel());
+
+            manager.setExp(0);
+            Assert.Equal(2, manager.realBetlevel());
+            manager.setCoins(1);
+            Assert.Equal(1, manager.getMaxAllowedBetValue());
+        }
+
+        [Fact]
+        public void Gift_coins_wait_for_their_timer()
+        {
+            var io = new TestIO();
+            var manager = TestIO.Start(GameLogicList.glMythicMaiden, io);
+            Assert.False(manager.isGiftCoins());
+            Assert.Equal(0, manager.takeGiftCoins());
+            Assert.Equal("04:00:00", manager.getGiftTimeStr());
+            manager.save();
+
+            int past = (int)Util.ToUnixTimeStamp(DateTime.Now) - 14401;
+            var text = Encoding.UTF8.GetString(io.Profiles["default"]);
+            text = System.Text.RegularExpressions.Regex.Replace(text, "gift_time=\\d+", "gift_time=" + past);
+            io.Profiles["default"] = Encoding.UTF8.GetBytes(text);
+
+            manager = TestIO.Start(GameLogicList.glMythicMaiden, io);
+            int coins = manager.getCoins();
+            Assert.True(manager.isGiftCoins());
+            Assert.Equal(100, manager.takeGiftCoins());
+            Assert.Equal(coins + 100, manager.getCoins());
+            Assert.False(manager.isGiftCoins());
+        }
+
+        [Fact]
+        public void Advertise_spin_forces_an_advertise_win_then_restores_the_payout()
+        {
+            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            manager.turn();
+            double payout = manager.getPayout();
+
+            manager.SetNextAdvertiser();
+            manager.turn();
+            Assert.True(HasTotal(manager, GameTypeWin.wtAdvertise));
+            Assert.True(manager.isAdvertiser());
+            Assert.Equal(payout, manager.getPayout());
+
+            manager.setActiveScen(false);
+            int adverts = 0;
+            for (int i = 0; i < 20; i++)
+            {
+                manager.turn();
+                if (HasTotal(manager, GameTypeWin.wtAdvertise)) adverts++;
+            }
+            Assert.True(adverts < 5);
+        }
+
+        [Fact]
+        public void Payout_follows_the_level_scenario()
+        {
+            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            manager.setCoins(100);
+            manager.turn();
+            Assert.Equal(1.2, manager.getPayout());
+
+            manager.setCoins(5000);
+            manager.turn();
+            Assert.Equal(0.85, manager.getPayout());
+
+            manager.setExp(700);
+            manager.turn();
+            Assert.Equal(0.92, manager.getPayout());
+        }
+
+        [Fact]
+        public void Session_is_restored_also_during_free_spins()
+        {
+            var io = new TestIO();
+            var manager = TestIO.Start(GameLogicList.glAngler, io);
+            TestIO.Force(manager, TestIO.At(TestIO.Strips("angler", "roller"), 0, 3, 0, 0, 0));
+            manager.setPrevBetLevel();
+            manager.setExp(150);
+            manager.turn();
+            manager.save();
+
+            var restored = TestIO.Start(GameLogicList.glAngler, io);
+            Assert.Equal(manager.getCoins(), restored.getCoins());
+            Assert.Equal(manager.getExp(), restored.getExp());
+            Assert.Equal(1, restored.getCurrentLevel());
+            Assert.Equal(1, restored.getBetLevel());
+            Assert.Equal(10, restored.leftSpin());
+            Assert.Equal(GameState.gsFreespin, restored.getNextState());
+
+            int coins = restored.getCoins();
+            restored.turn();
+            Assert.Equal(GameState.gsFreespin, restored.getCurrentState());
+            Assert.Equal(9, restored.leftSpin());
+            Assert.Equal(coins + restored.getCurrentWin(), restored.getCoins());
+        }
+
+        [Fact]
+        public void Fee_shows_coins_and_exp_as_its_operations_stop()
+        {
+            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            var fee = new GameFeeAsync(manager);
+            int coins = manager.getCoins();
+            int exp = manager.getExp();
+
+            for (int spin = 0; manager.getCurrentWin() == 0 || manager.getCurrentExpDiamond(-1) == 0 || manager.is_move_to_next_level(); spin++)
+            {
+                Assert.True(spin < 500);
+                fee.beforeTurn();
+                coins = manager.getCoins();
+                exp = manager.getExp();
+                manager.turn();
+            }
+            Assert.Equal(coins, fee.getCoins());
+            Assert.Equal(exp, fee.getExp());
+
+            fee.stop(fee.startCoinsLoss());
+            Assert.Equal(coins - manager.getBetValue(), fee.getCoins());
+            int win = fee.startCoinsWin();
+            int diamonds = fee.startExpDiamond();
+            int spinExp = fee.startExpSpin();
+            Assert.Equal(coins - manager.getBetValue(), fee.getCoins());
+            fee.stop(win);
+            fee.stop(diamonds);
+            Assert.Equal(manager.getCoins(), fee.getCoins());
+            Assert.Equal(exp + manager.getCurrentExpDiamond(-1), fee.getExp());
+            fee.stop(spinExp);
+            Assert.Equal(manager.getExp(), fee.getExp());
+            Assert.Equal(manager.getCurrentLevel(), fee.getLevel());
+            Assert.Equal((float)manager.getCurrentPartLevel(), fee.getPartLevel());
+
+            fee.stop(fee.startCoins(50));
+            Assert.Equal(manager.getCoins() + 50, fee.getCoins());
+            fee.beforeTurn();
+            Assert.Equal(manager.getCoins(), fee.getCoins());
+        }
+
+        [Fact]
+        public void Lines_pay_from_the_right_only_where_the_game_checks_both_ways()
+        {
+            var angler = TestIO.Start(GameLogicList.glAngler, new TestIO());
+            TestIO.Force(angler, TestIO.At(TestIO.Strips("angler", "roller"), 1, 3, -1, -1, 7, 7, 7));
+            angler.turn();
+            var line = Line(angler, 0);
+            Assert.Equal(GameWinSideLine.wsRight, line.lineSide);
+            Assert.Equal(new[] { false, false, true, true, true }, line.cells.Select(c => c.win));
+
+            var maiden = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            TestIO.Force(maiden, TestIO.At(TestIO.Strips("mythicmaiden", "roller"), 1, 3, -1, -1, 7, 7, 7));
+            maiden.turn();
+            Assert.Null(Line(maiden, 0));
+        }
+
+        [Fact]
+        public void Wild_substitutes_for_the_line_symbol()
+        {
+            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            var strips = TestIO.Strips("mythicmaiden", "roller");
+            TestIO.Force(manager, TestIO.At(strips, 1, 3, W, 9, W, 9, -1), TestIO.At(strips, 1, 3, W, W, 9, -1, -1));
+
+            manager.turn();
+            Assert.Equal(500 * manager.getBetLevel() / 100, Line(manager, 0).value);
+            Assert.Equal(new[] { true, true, true, true, false }, Line(manager, 0).cells.Select(c => c.win));
+
+            manager.turn();
+            Assert.Equal(100 * manager.getBetLevel() / 100, Line(manager, 0).value);
+        }
+
+        [Fact]
+        public void Scatters_pay_by_their_count_anywhere()
+        {
+            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            var strips = TestIO.Strips("mythicmaiden", "roller");
+            TestIO.Force(manager, TestIO.At(strips, 2, 3, -1, 0, -1, 0, -1), TestIO.At(strips, 0, 3, 0, 0, 0, 0, 0));
+
+            manager.turn();
+            Assert.False(HasTotal(manager, GameTypeWin.wtFreespin));
+
+            manager.turn();
+            Assert.Equal(30, manager.leftSpin());
+            Assert.Equal(3, manager.getCurrentMultipier());
+            Assert.Equal(1, manager.getDramaticRoll());
+        }
+
+        private class TextIO : IIOService
+        {
+            private readonly string text;
+
+            public TextIO(string text)
+            {
+                this.text = text;
+            }
+
+            public System.IO.Stream GetConfigByName(string name)
+            {
+                return new System.IO.MemoryStream(Encoding.UTF8.GetBytes(text));
+            }
+
+            public System.IO.Stream GetConfigByName(string path, string name)
+            {
+                return GetConfigByName(name);
+            }
+
+            public void SaveProfile(System.IO.MemoryStream fs, string sessionName)
+            {
+            }
+
+            public System.IO.MemoryStream GetProfile(string sessionName)
+            {
+                return null;
+            }
+        }
+
+        [Fact]
+        public void Configs_read_sections_rows_and_keys()
+        {
+            var config = new Configmanager(new TextIO("# comment\n[pay]\n 2, 3 ,line,10\n\n2,4,line,25\n[class]\n1,100\n"), "any");
+            Assert.Equal(new[] { "2", "3", "line", "10" }, config.getValues("pay")[0]);
+            Assert.Equal(2, config.getValues("pay").Length);
+            Assert.Equal("1,100", config.getValue("class"));
+            Assert.Null(config.getValues("roller"));
+            Assert.Equal("30", config.getValue("roller", "30"));
+
+            var ini = new Configmanager_ini(new TextIO("levels=0,100,300\nlevel0 = *100-1000\nbroken line\n"), "exp");
+            Assert.Equal("0,100,300", ini.getValue("levels"));
+            Assert.Equal("*100-1000", ini.getValue("level0"));
+            Assert.Equal("10", ini.getValue("advertise", "10"));
+        }
+    }
+}
