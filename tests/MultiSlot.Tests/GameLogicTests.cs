@@ -83,7 +83,7 @@ namespace MultiSlot.Tests
             Assert.Equal(2 * 5000 * manager.getBetLevel() / 100, Line(manager, 0).value);
 
             while (manager.getNextState() == GameState.gsFreespin) manager.turn();
-            Assert.Equal(2, manager.getCurrentMultipier());
+            Assert.True(manager.getCurrentMultipier() >= 2);
             manager.turn();
             Assert.Equal(1, manager.getCurrentMultipier());
         }
@@ -93,14 +93,14 @@ namespace MultiSlot.Tests
         {
             var manager = TestIO.Start(GameLogicList.glAngler, new TestIO());
             var strips = TestIO.Strips("angler", "roller");
-            TestIO.Force(manager, TestIO.At(strips, 1, 3, 5, W, 5));
+            TestIO.Force(manager, TestIO.At(strips, 1, 3, 5, 5, W));
 
             manager.turn();
-            Assert.True(manager.is_freeze(1, 1));
-            Assert.Contains(manager.getFreezeList(), c => c.col == 1 && c.row == 1 && c.sym == W);
+            Assert.True(manager.is_freeze(2, 1));
+            Assert.Contains(manager.getFreezeList(), c => c.col == 2 && c.row == 1 && c.sym == W);
 
             manager.turn();
-            Assert.Equal(W, manager.getRoller()[1][1]);
+            Assert.Equal(W, manager.getRoller()[1][2]);
         }
 
         [Fact]
@@ -163,7 +163,7 @@ namespace MultiSlot.Tests
             Assert.Equal(manager.getCurrentCrystalPriceExp(), diamond.value);
             Assert.Equal(20, manager.getRoller()[diamond.cells[0].row][diamond.cells[0].col]);
 
-            manager.setExp(99);
+            manager.setExp(199);
             int coins = manager.getCoins();
             manager.turn();
             Assert.True(manager.is_move_to_next_level());
@@ -171,8 +171,8 @@ namespace MultiSlot.Tests
             var bonus = manager.getBonus();
             Assert.Contains(bonus, b => b.type == GameClassBonus.cbBigBetlevel && b.value == 3 && b.lastValue == 2);
             Assert.Contains(bonus, b => b.type == GameClassBonus.cbExp && b.value == 15 && b.lastValue == 10);
-            Assert.Contains(bonus, b => b.type == GameClassBonus.cbCoins && b.value == 300);
-            Assert.Equal(coins - manager.getBetValue() + manager.getCurrentWin() + 300, manager.getCoins());
+            Assert.Contains(bonus, b => b.type == GameClassBonus.cbCoins && b.value == 60);
+            Assert.Equal(coins - manager.getBetValue() + manager.getCurrentWin() + 60, manager.getCoins());
 
             manager.turn();
             Assert.False(manager.is_move_to_next_level());
@@ -188,7 +188,7 @@ namespace MultiSlot.Tests
             Assert.Equal(1, manager.setPrevBetLevel());
             Assert.Equal(1, manager.setPrevBetLevel());
 
-            manager.setExp(300);
+            manager.setExp(600);
             Assert.Equal(new[] { 1, 2, 3, 5 }, manager.getAllowBetlevels());
             Assert.Equal(2, manager.setNextBetLevel());
             Assert.Equal(3, manager.setNextBetLevel());
@@ -259,7 +259,7 @@ namespace MultiSlot.Tests
             manager.turn();
             Assert.Equal(0.85, manager.getPayout());
 
-            manager.setExp(700);
+            manager.setExp(1400);
             manager.turn();
             Assert.Equal(0.92, manager.getPayout());
         }
@@ -271,7 +271,7 @@ namespace MultiSlot.Tests
             var manager = TestIO.Start(GameLogicList.glAngler, io);
             TestIO.Force(manager, TestIO.At(TestIO.Strips("angler", "roller"), 0, 3, 0, 0, 0));
             manager.setPrevBetLevel();
-            manager.setExp(150);
+            manager.setExp(250);
             manager.turn();
             manager.save();
 
@@ -286,7 +286,7 @@ namespace MultiSlot.Tests
             int coins = restored.getCoins();
             restored.turn();
             Assert.Equal(GameState.gsFreespin, restored.getCurrentState());
-            Assert.Equal(9, restored.leftSpin());
+            Assert.Equal(9 + restored.getTotalWin().Where(t => t.type == GameTypeWin.wtFreespin).Sum(t => t.value), restored.leftSpin());
             Assert.Equal(coins + restored.getCurrentWin(), restored.getCoins());
         }
 

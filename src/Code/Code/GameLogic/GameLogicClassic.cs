@@ -92,6 +92,10 @@ namespace GameLogic
 
         public virtual bool turn()
         {
+            if (current_state == GameState.gsFreespin && next_state == GameState.gsBasic)
+            {
+                freeze_list.Clear();
+            }
             current_state = next_state;
             roller.setCurrent(current_state);
             if (current_state == GameState.gsFreespin && left_freespin > 0)
