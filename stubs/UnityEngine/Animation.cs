@@ -1,0 +1,273 @@
+// Stand-in for UnityEngine.Animation, AnimationState, AnimationClip, AnimationEvent and WrapMode (Unity 4 legacy animation): clips are timers with a length and events; a playing clip advances with scaled time * speed in Engine's frame loop, sends each event's function as a message to its GameObject at the event's time, and stops at its end (Once) or wraps (Loop). The default clip plays when the object becomes active where playAutomatically is set.
+//
+// Host API: new AnimationClip { name = "Show", length = 1f, wrapMode = WrapMode.Once }, clip.AddEvent(new AnimationEvent
+// { time = 0.5f, functionName = "OnShown" }), animation.AddClip(clip, "Show"), animation.clip = clip (the default clip).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum WrapMode
+    {
+        Default = 0,
+        Once = 1,
+        Loop = 2
+    }
+
+    public sealed class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+    }
+
+    public sealed class AnimationClip : Object
+    {
+        [SerializeField]
+        private float lengthValue;
+
+        [SerializeField]
+        private List<AnimationEvent> eventList = new List<AnimationEvent>();
+
+        public WrapMode wrapMode;
+
+        /// <summary>Seconds (settable here, as the clip's data would give it).</summary>
+        public float length
+        {
+            get { return lengthValue; }
+            set { lengthValue = value; }
+        }
+
+        public void AddEvent(AnimationEvent evt)
+        {
+            eventList.Add(evt);
+            eventList.Sort((a, b) => a.time.CompareTo(b.time));
+        }
+
+        internal List<AnimationEvent> Events
+        {
+            get { return eventList; }
+        }
+    }
+
+    public sealed class AnimationState
+    {
+        internal bool playing;
+        internal int playId;
+        internal bool fresh;
+
+        internal AnimationState(string name, AnimationClip clip)
+        {
+            this.name = name;
+            this.clip = clip;
+            speed = 1f;
+        }
+
+        public string name { get; private set; }
+
+        public AnimationClip clip { get; private set; }
+
+        public float speed { get; set; }
+
+        public float time { get; set; }
+
+        public float length
+        {
+            get { return clip != null ? clip.length : 0f; }
+        }
+    }
+
+    public sealed class Animation : Behaviour
+    {
+        [SerializeField]
+        private AnimationClip defaultClip;
+
+        [SerializeField]
+        private List<AnimationClip> clipList = new List<AnimationClip>();
+
+        [SerializeField]
+        private List<string> clipNames = new List<string>();
+
+        public bool playAutomatically = true;
+
+        private Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+        private bool wasActive;
+
+        /// <summary>The default clip (also reachable by its name).</summary>
+        public AnimationClip clip
+        {
+            get { return defaultClip; }
+            set
+            {
+                defaultClip = value;
+                if (value != null && GetClip(value.name) == null)
+                {
+                    AddClip(value, value.name);
+                }
+            }
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            var index = clipNames.IndexOf(newName);
+            if (index >= 0)
+            {
+                clipList[index] = clip;
+            }
+            else
+            {
+                clipNames.Add(newName);
+                clipList.Add(clip);
+            }
+            states[newName] = new AnimationState(newName, clip);
+        }
+
+        public AnimationClip GetClip(string name)
+        {
+            var index = clipNames.IndexOf(name);
+            return index >= 0 ? clipList[index] : null;
+        }
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState state;
+                return states.TryGetValue(name, out state) ? state : null;
+            }
+        }
+
+        public bool isPlaying
+        {
+            get
+            {
+                foreach (var state in states.Values)
+                {
+                    if (state.playing)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
+        public bool Play()
+        {
+            return defaultClip != null && Play(defaultClip.name);
+        }
+
+        /// <summary>Plays the named clip from its start (stopping the others).</summary>
+        public bool Play(string animation)
+        {
+            var state = this[animation];
+            if (state == null)
+            {
+                Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found! (" + name + ")");
+                return false;
+            }
+            if (gameObject == null || !gameObject.activeInHierarchy)
+            {
+                return false;
+            }
+            foreach (var other in states.Values)
+            {
+                other.playing = false;
+            }
+            state.time = 0f;
+            state.playing = true;
+            state.fresh = true;
+            state.playId++;
+            return true;
+        }
+
+        internal void Stop()
+        {
+            foreach (var state in states.Values)
+            {
+                state.playing = false;
+                state.time = 0f;
+            }
+        }
+
+        internal override void Cloned()
+        {
+            states = new Dictionary<string, AnimationState>();
+            for (var i = 0; i < clipNames.Count; i++)
+            {
+                states[clipNames[i]] = new AnimationState(clipNames[i], clipList[i]);
+            }
+            wasActive = false;
+        }
+
+        internal void ActiveChanged(bool active)
+        {
+            if (active && !wasActive)
+            {
+                wasActive = true;
+                if (playAutomatically && defaultClip != null)
+                {
+                    Play();
+                }
+            }
+            else if (!active && wasActive)
+            {
+                wasActive = false;
+                Stop();
+            }
+        }
+
+        internal void Tick(float deltaTime)
+        {
+            foreach (var state in new List<AnimationState>(states.Values))
+            {
+                if (!state.playing)
+                {
+                    continue;
+                }
+                var id = state.playId;
+                var from = state.fresh ? -1f : state.time;
+                state.fresh = false;
+                var to = state.time + deltaTime * state.speed;
+                var length = state.length;
+                var loop = state.clip != null && state.clip.wrapMode == WrapMode.Loop && length > 0f;
+                state.time = to;
+                if (!FireEvents(state, id, from, to))
+                {
+                    continue;
+                }
+                if (to >= length)
+                {
+                    if (loop)
+                    {
+                        state.time = to - length * (float)System.Math.Floor(to / length);
+                        FireEvents(state, id, -1f, state.time);
+                    }
+                    else
+                    {
+                        state.playing = false;
+                        state.time = 0f;
+                    }
+                }
+            }
+        }
+
+        private bool FireEvents(AnimationState state, int id, float from, float to)
+        {
+            if (state.clip == null)
+            {
+                return true;
+            }
+            foreach (var evt in state.clip.Events.ToArray())
+            {
+                if (evt.time > from && evt.time <= to && !string.IsNullOrEmpty(evt.functionName))
+                {
+                    gameObject.SendMessage(evt.functionName, null, SendMessageOptions.RequireReceiver);
+                    if (isDestroyed || !state.playing || state.playId != id)
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
+        }
+    }
+}
