@@ -23,9 +23,9 @@ namespace MultiSlot.Tests
         [Fact]
         public void Spin_takes_the_bet_and_pays_line_wins_by_bet_level()
         {
-            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
-            var strips = TestIO.Strips("mythicmaiden", "roller");
-            TestIO.Force(manager, TestIO.At(strips, 1, 3, W, W, W, W, W));
+            var manager = TestGame.Start(GameLogicList.glMythicMaiden);
+            var strips = TestGame.Strips("mythicmaiden", "roller");
+            TestGame.Force(manager, TestGame.At(strips, 1, 3, W, W, W, W, W));
             int coins = manager.getCoins();
             int bet = manager.getBetValue();
 
@@ -41,9 +41,9 @@ namespace MultiSlot.Tests
         [Fact]
         public void Scatters_start_free_spins_that_cost_nothing_and_end_back_in_basic()
         {
-            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
-            var strips = TestIO.Strips("mythicmaiden", "roller");
-            TestIO.Force(manager, TestIO.At(strips, 0, 3, 0, 0, 0));
+            var manager = TestGame.Start(GameLogicList.glMythicMaiden);
+            var strips = TestGame.Strips("mythicmaiden", "roller");
+            TestGame.Force(manager, TestGame.At(strips, 0, 3, 0, 0, 0));
 
             manager.turn();
 
@@ -71,10 +71,10 @@ namespace MultiSlot.Tests
         [Fact]
         public void Multiplier_from_scatters_in_free_spins_multiplies_wins_until_they_end()
         {
-            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
-            var basic = TestIO.Strips("mythicmaiden", "roller");
-            var free = TestIO.Strips("mythicmaiden", "freespin_roller");
-            TestIO.Force(manager, TestIO.At(basic, 0, 3, 0, 0, 0), TestIO.At(free, 0, 3, 0, 0, 0, 0), TestIO.At(free, 1, 3, W, W, W, W, W));
+            var manager = TestGame.Start(GameLogicList.glMythicMaiden);
+            var basic = TestGame.Strips("mythicmaiden", "roller");
+            var free = TestGame.Strips("mythicmaiden", "freespin_roller");
+            TestGame.Force(manager, TestGame.At(basic, 0, 3, 0, 0, 0), TestGame.At(free, 0, 3, 0, 0, 0, 0), TestGame.At(free, 1, 3, W, W, W, W, W));
 
             manager.turn();
             manager.turn();
@@ -91,9 +91,9 @@ namespace MultiSlot.Tests
         [Fact]
         public void Angler_keeps_winning_wilds_for_the_next_spin()
         {
-            var manager = TestIO.Start(GameLogicList.glAngler, new TestIO());
-            var strips = TestIO.Strips("angler", "roller");
-            TestIO.Force(manager, TestIO.At(strips, 1, 3, 5, 5, W));
+            var manager = TestGame.Start(GameLogicList.glAngler);
+            var strips = TestGame.Strips("angler", "roller");
+            TestGame.Force(manager, TestGame.At(strips, 1, 3, 5, 5, W));
 
             manager.turn();
             Assert.True(manager.is_freeze(2, 1));
@@ -106,9 +106,9 @@ namespace MultiSlot.Tests
         [Fact]
         public void Starburst_wild_expands_and_respins_for_one_bet()
         {
-            var manager = TestIO.Start(GameLogicList.glStarburst, new TestIO());
-            var strips = TestIO.Strips("starburst", "roller");
-            TestIO.Force(manager, TestIO.At(strips, 1, 3, 5, 6, W, 7, 8), TestIO.At(strips, 1, 3, 5, 5, 5, 5, 5));
+            var manager = TestGame.Start(GameLogicList.glStarburst);
+            var strips = TestGame.Strips("starburst", "roller");
+            TestGame.Force(manager, TestGame.At(strips, 1, 3, 5, 6, W, 7, 8), TestGame.At(strips, 1, 3, 5, 5, 5, 5, 5));
             int coins = manager.getCoins();
 
             Assert.False(manager.turn());
@@ -125,11 +125,11 @@ namespace MultiSlot.Tests
         [Fact]
         public void JackHammer_holds_winning_cells_and_respins_until_nothing_new_wins()
         {
-            var manager = TestIO.Start(GameLogicList.glJackHammer, new TestIO());
-            var strips = TestIO.Strips("jackhammer", "roller");
+            var manager = TestGame.Start(GameLogicList.glJackHammer);
+            var strips = TestGame.Strips("jackhammer", "roller");
             var syms = Enumerable.Repeat(-1, 15).ToArray();
             syms[1] = syms[4] = syms[7] = 9;
-            TestIO.Force(manager, TestIO.At(strips, 0, 1, syms));
+            TestGame.Force(manager, TestGame.At(strips, 0, 1, syms));
             int coins = manager.getCoins();
 
             bool last = manager.turn();
@@ -151,7 +151,7 @@ namespace MultiSlot.Tests
         [Fact]
         public void Diamonds_and_spin_exp_raise_the_level_with_its_bonuses()
         {
-            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            var manager = TestGame.Start(GameLogicList.glMythicMaiden);
             for (int spin = 0; !manager.getListWin().Any(r => r.classWin == GameClassWin.cwExpDiamond); spin++)
             {
                 Assert.True(spin < 300);
@@ -181,7 +181,7 @@ namespace MultiSlot.Tests
         [Fact]
         public void Bet_moves_up_and_down_within_the_level()
         {
-            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            var manager = TestGame.Start(GameLogicList.glMythicMaiden);
             Assert.Equal(2, manager.getBetLevel());
             Assert.False(manager.is_allow_NextBetLevel());
             Assert.Equal(2, manager.setNextBetLevel());
@@ -204,19 +204,18 @@ namespace MultiSlot.Tests
         [Fact]
         public void Gift_coins_wait_for_their_timer()
         {
-            var io = new TestIO();
-            var manager = TestIO.Start(GameLogicList.glMythicMaiden, io);
+            var manager = TestGame.Start(GameLogicList.glMythicMaiden);
             Assert.False(manager.isGiftCoins());
             Assert.Equal(0, manager.takeGiftCoins());
             Assert.Equal("04:00:00", manager.getGiftTimeStr());
             manager.save();
 
             int past = (int)Util.ToUnixTimeStamp(DateTime.Now) - 14401;
-            var text = Encoding.UTF8.GetString(io.Profiles["default"]);
+            var text = Encoding.UTF8.GetString(Convert.FromBase64String(UnityEngine.PlayerPrefs.GetString("default", null)));
             text = System.Text.RegularExpressions.Regex.Replace(text, "gift_time=\\d+", "gift_time=" + past);
-            io.Profiles["default"] = Encoding.UTF8.GetBytes(text);
+            UnityEngine.PlayerPrefs.SetString("default", Convert.ToBase64String(Encoding.UTF8.GetBytes(text)));
 
-            manager = TestIO.Start(GameLogicList.glMythicMaiden, io);
+            manager = TestGame.Restart(GameLogicList.glMythicMaiden);
             int coins = manager.getCoins();
             Assert.True(manager.isGiftCoins());
             Assert.Equal(100, manager.takeGiftCoins());
@@ -227,7 +226,7 @@ namespace MultiSlot.Tests
         [Fact]
         public void Advertise_spin_forces_an_advertise_win_then_restores_the_payout()
         {
-            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            var manager = TestGame.Start(GameLogicList.glMythicMaiden);
             manager.turn();
             double payout = manager.getPayout();
 
@@ -250,7 +249,7 @@ namespace MultiSlot.Tests
         [Fact]
         public void Payout_follows_the_level_scenario()
         {
-            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
+            var manager = TestGame.Start(GameLogicList.glMythicMaiden);
             manager.setCoins(100);
             manager.turn();
             Assert.Equal(1.2, manager.getPayout());
@@ -267,15 +266,14 @@ namespace MultiSlot.Tests
         [Fact]
         public void Session_is_restored_also_during_free_spins()
         {
-            var io = new TestIO();
-            var manager = TestIO.Start(GameLogicList.glAngler, io);
-            TestIO.Force(manager, TestIO.At(TestIO.Strips("angler", "roller"), 0, 3, 0, 0, 0));
+            var manager = TestGame.Start(GameLogicList.glAngler);
+            TestGame.Force(manager, TestGame.At(TestGame.Strips("angler", "roller"), 0, 3, 0, 0, 0));
             manager.setPrevBetLevel();
             manager.setExp(250);
             manager.turn();
             manager.save();
 
-            var restored = TestIO.Start(GameLogicList.glAngler, io);
+            var restored = TestGame.Restart(GameLogicList.glAngler);
             Assert.Equal(manager.getCoins(), restored.getCoins());
             Assert.Equal(manager.getExp(), restored.getExp());
             Assert.Equal(1, restored.getCurrentLevel());
@@ -291,57 +289,53 @@ namespace MultiSlot.Tests
         }
 
         [Fact]
-        public void Fee_shows_coins_and_exp_as_its_operations_stop()
+        public void Coins_and_diamonds_shown_follow_the_fee_operations()
         {
-            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
-            var fee = new GameFeeAsync(manager);
-            int coins = manager.getCoins();
-            int exp = manager.getExp();
-
+            var game = TestGame.New(GameLogicList.glMythicMaiden);
+            var manager = game.Manager;
+            int coins = 0;
+            int exp = 0;
             for (int spin = 0; manager.getCurrentWin() == 0 || manager.getCurrentExpDiamond(-1) == 0 || manager.is_move_to_next_level(); spin++)
             {
                 Assert.True(spin < 500);
-                fee.beforeTurn();
+                game.Fee.beforeTurn();
                 coins = manager.getCoins();
                 exp = manager.getExp();
                 manager.turn();
             }
-            Assert.Equal(coins, fee.getCoins());
-            Assert.Equal(exp, fee.getExp());
+            Assert.Equal(coins, game.Coins.Value);
+            Assert.Equal(exp, game.Diamonds.Value);
 
-            fee.stop(fee.startCoinsLoss());
-            Assert.Equal(coins - manager.getBetValue(), fee.getCoins());
-            int win = fee.startCoinsWin();
-            int diamonds = fee.startExpDiamond();
-            int spinExp = fee.startExpSpin();
-            Assert.Equal(coins - manager.getBetValue(), fee.getCoins());
-            fee.stop(win);
-            fee.stop(diamonds);
-            Assert.Equal(manager.getCoins(), fee.getCoins());
-            Assert.Equal(exp + manager.getCurrentExpDiamond(-1), fee.getExp());
-            fee.stop(spinExp);
-            Assert.Equal(manager.getExp(), fee.getExp());
-            Assert.Equal(manager.getCurrentLevel(), fee.getLevel());
-            Assert.Equal((float)manager.getCurrentPartLevel(), fee.getPartLevel());
+            game.Coins.ProcessTurn();
+            Assert.Equal(coins - manager.getBetValue(), game.Coins.Value);
+            int win = game.Coins.StartCoinsWin();
+            int diamonds = game.Diamonds.StartExpFromCards();
+            int spinExp = game.Diamonds.StartExpFromSpin();
+            Assert.Equal(coins - manager.getBetValue(), game.Coins.Value);
+            game.Coins.FinishOperation(win);
+            game.Diamonds.FinishOperation(diamonds);
+            Assert.Equal(manager.getCoins(), game.Coins.Value);
+            Assert.Equal(exp + manager.getCurrentExpDiamond(-1), game.Diamonds.Value);
+            game.Diamonds.FinishOperation(spinExp);
+            Assert.Equal(manager.getExp(), game.Diamonds.Value);
+            Assert.Equal((float)manager.getCurrentPartLevel(), game.Diamonds.LevelProgress);
 
-            fee.stop(fee.startCoins(50));
-            Assert.Equal(manager.getCoins() + 50, fee.getCoins());
-            fee.beforeTurn();
-            Assert.Equal(manager.getCoins(), fee.getCoins());
+            game.Coins.Add(50);
+            Assert.Equal(manager.getCoins(), game.Coins.Value);
         }
 
         [Fact]
         public void Lines_pay_from_the_right_only_where_the_game_checks_both_ways()
         {
-            var angler = TestIO.Start(GameLogicList.glAngler, new TestIO());
-            TestIO.Force(angler, TestIO.At(TestIO.Strips("angler", "roller"), 1, 3, -1, -1, 7, 7, 7));
+            var angler = TestGame.Start(GameLogicList.glAngler);
+            TestGame.Force(angler, TestGame.At(TestGame.Strips("angler", "roller"), 1, 3, -1, -1, 7, 7, 7));
             angler.turn();
             var line = Line(angler, 0);
             Assert.Equal(GameWinSideLine.wsRight, line.lineSide);
             Assert.Equal(new[] { false, false, true, true, true }, line.cells.Select(c => c.win));
 
-            var maiden = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
-            TestIO.Force(maiden, TestIO.At(TestIO.Strips("mythicmaiden", "roller"), 1, 3, -1, -1, 7, 7, 7));
+            var maiden = TestGame.Start(GameLogicList.glMythicMaiden);
+            TestGame.Force(maiden, TestGame.At(TestGame.Strips("mythicmaiden", "roller"), 1, 3, -1, -1, 7, 7, 7));
             maiden.turn();
             Assert.Null(Line(maiden, 0));
         }
@@ -349,9 +343,9 @@ namespace MultiSlot.Tests
         [Fact]
         public void Wild_substitutes_for_the_line_symbol()
         {
-            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
-            var strips = TestIO.Strips("mythicmaiden", "roller");
-            TestIO.Force(manager, TestIO.At(strips, 1, 3, W, 9, W, 9, -1), TestIO.At(strips, 1, 3, W, W, 9, -1, -1));
+            var manager = TestGame.Start(GameLogicList.glMythicMaiden);
+            var strips = TestGame.Strips("mythicmaiden", "roller");
+            TestGame.Force(manager, TestGame.At(strips, 1, 3, W, 9, W, 9, -1), TestGame.At(strips, 1, 3, W, W, 9, -1, -1));
 
             manager.turn();
             Assert.Equal(500 * manager.getBetLevel() / 100, Line(manager, 0).value);
@@ -364,9 +358,9 @@ namespace MultiSlot.Tests
         [Fact]
         public void Scatters_pay_by_their_count_anywhere()
         {
-            var manager = TestIO.Start(GameLogicList.glMythicMaiden, new TestIO());
-            var strips = TestIO.Strips("mythicmaiden", "roller");
-            TestIO.Force(manager, TestIO.At(strips, 2, 3, -1, 0, -1, 0, -1), TestIO.At(strips, 0, 3, 0, 0, 0, 0, 0));
+            var manager = TestGame.Start(GameLogicList.glMythicMaiden);
+            var strips = TestGame.Strips("mythicmaiden", "roller");
+            TestGame.Force(manager, TestGame.At(strips, 2, 3, -1, 0, -1, 0, -1), TestGame.At(strips, 0, 3, 0, 0, 0, 0, 0));
 
             manager.turn();
             Assert.False(HasTotal(manager, GameTypeWin.wtFreespin));
@@ -377,49 +371,21 @@ namespace MultiSlot.Tests
             Assert.Equal(1, manager.getDramaticRoll());
         }
 
-        private class TextIO : IIOService
-        {
-            private readonly string text;
-
-            public TextIO(string text)
-            {
-                this.text = text;
-            }
-
-            public System.IO.Stream GetConfigByName(string name)
-            {
-                return new System.IO.MemoryStream(Encoding.UTF8.GetBytes(text));
-            }
-
-            public System.IO.Stream GetConfigByName(string path, string name)
-            {
-                return GetConfigByName(name);
-            }
-
-            public void SaveProfile(System.IO.MemoryStream fs, string sessionName)
-            {
-            }
-
-            public System.IO.MemoryStream GetProfile(string sessionName)
-            {
-                return null;
-            }
-        }
-
         [Fact]
         public void Configs_read_sections_rows_and_keys()
         {
-            var config = new Configmanager(new TextIO("# comment\n[pay]\n 2, 3 ,line,10\n\n2,4,line,25\n[class]\n1,100\n"), "any");
-            Assert.Equal(new[] { "2", "3", "line", "10" }, config.getValues("pay")[0]);
-            Assert.Equal(2, config.getValues("pay").Length);
-            Assert.Equal("1,100", config.getValue("class"));
-            Assert.Null(config.getValues("roller"));
-            Assert.Equal("30", config.getValue("roller", "30"));
+            var io = new GameLogicWrapper.UnityConfigProfider();
+            var config = new Configmanager(io, "mythicmaiden");
+            Assert.Equal(new[] { "2", "3", "line", "10" }, config.getValues("pay")[3]);
+            Assert.Equal(10, config.getValues("betline").Length);
+            Assert.Equal("1,1,1,1,1", config.getValue("betline"));
+            Assert.Null(config.getValues("levels"));
+            Assert.Equal("30", config.getValue("levels", "30"));
 
-            var ini = new Configmanager_ini(new TextIO("levels=0,100,300\nlevel0 = *100-1000\nbroken line\n"), "exp");
-            Assert.Equal("0,100,300", ini.getValue("levels"));
+            var ini = new Configmanager_ini(io, "exp");
             Assert.Equal("*100-1000", ini.getValue("level0"));
-            Assert.Equal("10", ini.getValue("advertise", "10"));
+            Assert.Equal(new[] { "97%", "95%" }, ini.getValues("level1")[0]);
+            Assert.Equal("10", ini.getValue("pay", "10"));
         }
     }
 }

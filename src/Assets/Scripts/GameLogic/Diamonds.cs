@@ -59,12 +59,12 @@ public class Diamonds
 
     public float RateForDiamond
     {
-        get { return manager.getCurrentBetLevel2MaxBetLevel(); }
+        get { return (float)manager.getCurrentBetLevel2MaxBetLevel(); }
     }
 
     public float RateForSpin
     {
-        get { return manager.getCurrentBetLevel2MaxBetLevel(); }
+        get { return (float)manager.getCurrentBetLevel2MaxBetLevel(); }
     }
 
     public int Value

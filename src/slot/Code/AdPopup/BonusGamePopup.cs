@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Dranera.Unity.DebugTools;
 using UnityEngine;
 
 public class BonusGamePopup : MonoBehaviour

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using Dranera.Unity.Extensions;
 
 [ActionCategory("Multi slot")]
 public class IfNeedToBlockButton : ConditionState

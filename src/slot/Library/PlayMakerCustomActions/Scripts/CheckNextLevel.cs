@@ -1,5 +1,3 @@
-using Dranera.Unity.DebugTools;
-using Dranera.Unity.Utilities;
 using HutongGames.PlayMaker;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Dranera.Unity.DebugTools;
 using HutongGames.PlayMaker;
 
 public abstract class GameStateFsmAction: FsmStateAction

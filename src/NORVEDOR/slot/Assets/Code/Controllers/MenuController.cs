@@ -1,7 +1,5 @@
 using Dranera.Unity.Actions;
-using Dranera.Unity.DebugTools;
 using UnityEngine;
-using Dranera.Unity.Utilities;
 
 public class MenuController : MonoBehaviour
 {

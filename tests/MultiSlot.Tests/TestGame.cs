@@ -1,60 +1,52 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using GameLogic;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace MultiSlot.Tests
 {
-    public class TestIO : IIOService
+    // The game as Initialize creates it, with a way to the GameManager under it.
+    public class TestGame : GameLogicWrapper
     {
         private const int W = 1;
 
-        public readonly Dictionary<string, byte[]> Profiles = new Dictionary<string, byte[]>();
-
-        private static string ConfigFolder()
+        public TestGame(GameLogicList game) : base(game)
         {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "src", "Assets", "Resources")))
-                dir = dir.Parent;
-            return Path.Combine(dir.FullName, "src", "Assets", "Resources", "config");
         }
 
-        public Stream GetConfigByName(string name)
+        public GameManager Manager
         {
-            return File.OpenRead(Path.Combine(ConfigFolder(), name + ".txt"));
+            get { return manager; }
         }
 
-        public Stream GetConfigByName(string path, string name)
+        // A new player: an empty data folder for PlayerPrefs.
+        public static TestGame New(GameLogicList game)
         {
-            return GetConfigByName(Path.Combine(path, name));
+            Engine.Reset();
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "MultiSlotTests", Guid.NewGuid().ToString());
+            return new TestGame(game);
         }
 
-        public void SaveProfile(MemoryStream fs, string sessionName)
+        public static GameManager Start(GameLogicList game)
         {
-            Profiles[sessionName] = fs.ToArray();
+            return New(game).Manager;
         }
 
-        public MemoryStream GetProfile(string sessionName)
+        public static GameManager Restart(GameLogicList game)
         {
-            byte[] bytes;
-            return Profiles.TryGetValue(sessionName, out bytes) ? new MemoryStream(bytes) : null;
-        }
-
-        public static GameManager Start(GameLogicList game, TestIO io)
-        {
-            var manager = new GameManager(io);
-            manager.setGameLogic(game);
-            return manager;
+            return new TestGame(game).Manager;
         }
 
         public static int[][] Strips(string config, string section)
         {
-            return Util.a_intval(new Configmanager(new TestIO(), config).getValues(section));
+            return Util.a_intval(new Configmanager(new UnityConfigProfider(), config).getValues(section));
         }
 
         // Reel positions that show syms[c] in the given row of column c (a negative value or a missing
-        // column: a plain symbol that continues no line of the others), with no other scatter, wild or advertiser
-        // in sight; rows: how many cells a reel shows.
+        // column: a plain symbol that continues no line of the others), with no other scatter, wild or
+        // advertiser in sight; rows: how many cells a reel shows.
         public static int[] At(int[][] strips, int row, int rows, params int[] syms)
         {
             var pos = new int[strips.Length];

@@ -1,0 +1,7 @@
+namespace Dranera.Unity.Actions
+{
+    public interface ITerminated
+    {
+        void Terminate();
+    }
+}

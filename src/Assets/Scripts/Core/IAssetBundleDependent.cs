@@ -1,0 +1,4 @@
+public interface IAssetBundleDependent
+{
+	AssetBundleList AssetBundles { get; }
+}

@@ -1,0 +1,5 @@
+public enum LoadBundleMode
+{
+	Local,
+	Network
+}

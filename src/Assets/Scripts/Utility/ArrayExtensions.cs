@@ -1,0 +1,7 @@
+public static class ArrayExtensions
+{
+    public static T SelectRandomValue<T>(this T[] values)
+    {
+        return MathUtility.SelectRandomValue(values);
+    }
+}
