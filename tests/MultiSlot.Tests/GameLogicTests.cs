@@ -163,6 +163,7 @@ namespace MultiSlot.Tests
             Assert.Equal(manager.getCurrentCrystalPriceExp(), diamond.value);
             Assert.Equal(20, manager.getRoller()[diamond.cells[0].row][diamond.cells[0].col]);
 
+            while (manager.getNextState() == GameState.gsFreespin) manager.turn();
             manager.setExp(199);
             int coins = manager.getCoins();
             manager.turn();
@@ -228,6 +229,7 @@ namespace MultiSlot.Tests
         {
             var manager = TestGame.Start(GameLogicList.glMythicMaiden);
             manager.turn();
+            while (manager.getNextState() == GameState.gsFreespin) manager.turn();
             double payout = manager.getPayout();
 
             manager.SetNextAdvertiser();
