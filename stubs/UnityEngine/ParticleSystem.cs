@@ -26,14 +26,7 @@ namespace UnityEngine
 
         public void Play(bool withChildren)
         {
-            playing = true;
-            if (withChildren)
-            {
-                foreach (var system in gameObject.GetComponentsInChildren<ParticleSystem>(false))
-                {
-                    system.playing = true;
-                }
-            }
+            SetPlaying(true, withChildren);
         }
 
         public void Stop()
@@ -43,12 +36,17 @@ namespace UnityEngine
 
         public void Stop(bool withChildren)
         {
-            playing = false;
+            SetPlaying(false, withChildren);
+        }
+
+        private void SetPlaying(bool value, bool withChildren)
+        {
+            playing = value;
             if (withChildren)
             {
-                foreach (var system in gameObject.GetComponentsInChildren<ParticleSystem>(true))
+                foreach (var system in gameObject.GetComponentsInChildren<ParticleSystem>(!value))
                 {
-                    system.playing = false;
+                    system.playing = value;
                 }
             }
         }
