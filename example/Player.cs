@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace MultiSlot.Example
+{
+    // Typed commands turned into what a player does: clicks on the buttons and toggles of the scene, text typed into
+    // its inputs, and time passing.
+    public class Player
+    {
+        public const float ClickSeconds = 0.2f;
+
+        public Player(SlotScene scene)
+        {
+            Scene = scene;
+        }
+
+        public SlotScene Scene { get; private set; }
+
+        public static Player Start(int gameMechanic)
+        {
+            var player = new Player(SlotScene.Load(gameMechanic));
+            Engine.Run(1f);
+            return player;
+        }
+
+        public string Do(string command)
+        {
+            command = command.Trim();
+            var words = command.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (command.Length == 0)
+            {
+                return "";
+            }
+            if (words[0] == "wait" && words.Length == 2)
+            {
+                Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                return "";
+            }
+            if (command == "show")
+            {
+                return Show();
+            }
+            if (command == "quit")
+            {
+                Application.Quit();
+                return "";
+            }
+            if (words[0] == "type" && words.Length == 3 && Scene.Inputs.ContainsKey(words[1]))
+            {
+                Scene.Inputs[words[1]].value = words[2];
+                return "";
+            }
+            GameObject target;
+            if (!Scene.Buttons.TryGetValue(command, out target))
+            {
+                return "unknown command: " + command;
+            }
+            if (!target.activeInHierarchy)
+            {
+                return "not on screen: " + command;
+            }
+            target.SendMessage("OnClick");
+            Engine.Run(ClickSeconds);
+            return "";
+        }
+
+        public string Show()
+        {
+            var text = new StringBuilder();
+            text.AppendLine("state: " + Scene.Fsm.ActiveStateName);
+            text.AppendLine("reels:");
+            for (var row = 0; row < 3; row++)
+            {
+                text.AppendLine("  " + string.Join(" ", Scene.Columns.Select(column => Cell(column, row))));
+            }
+            var labels = Scene.Root.GetComponentsInChildren<UILabel>(false).Where(label => label.enabled && !string.IsNullOrEmpty(label.text));
+            text.AppendLine("labels: " + string.Join(", ", labels.Select(label => label.name + "=" + label.text)));
+            text.AppendLine("popups: " + string.Join(", ", Scene.Popups.Where(popup => popup.Value.activeInHierarchy).Select(popup => popup.Key)));
+            text.AppendLine("buttons: " + string.Join(", ", Scene.Buttons.Where(button => Clickable(button.Value)).Select(button => button.Key)));
+            return text.ToString();
+        }
+
+        public bool IsOnScreen(string popup)
+        {
+            return Scene.Popups[popup].activeInHierarchy;
+        }
+
+        public string Label(string name)
+        {
+            var label = Scene.Root.GetComponentsInChildren<UILabel>(true).First(each => each.name == name);
+            return label.text;
+        }
+
+        private string Cell(SlotColumnView column, int row)
+        {
+            try
+            {
+                return Scene.CardPrefabs[column.GetVisibleCardByIndex(row).Prefab].ToString(CultureInfo.InvariantCulture).PadLeft(2);
+            }
+            catch (Exception)
+            {
+                return " ~";
+            }
+        }
+
+        private static bool Clickable(GameObject go)
+        {
+            var button = go.GetComponent<UIButton>();
+            return go.activeInHierarchy && (button == null || button.isEnabled);
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GameLogic;
+using MultiSlot.Example;
+using UnityEngine;
+using Xunit;
+
+namespace MultiSlot.Tests
+{
+    // The example's scene and player, started as a new player or again on the same data.
+    public static class TestScene
+    {
+        public static Player Start(int game)
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "MultiSlotTests", Guid.NewGuid().ToString());
+            return Restart(game);
+        }
+
+        public static Player Restart(int game)
+        {
+            Engine.Reset();
+            typeof(Initialize).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            return Player.Start(game);
+        }
+
+        public static GameManager Manager
+        {
+            get { return (GameManager)typeof(GameLogicWrapper).GetField("manager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameContext.GameLogic); }
+        }
+
+        public static void Force(params int[][] positions)
+        {
+            TestGame.Force(Manager, positions);
+        }
+
+        public static int Coins(Player player)
+        {
+            return int.Parse(player.Label("CoinsLabel"));
+        }
+
+        // Runs frames until the machine is in the state; returns the states and popups seen on the way.
+        public static List<string> RunTo(Player player, string state, float maxSeconds = 60f)
+        {
+            var seen = new List<string>();
+            Assert.True(Engine.RunUntil(() =>
+            {
+                var now = new[] { player.Scene.Fsm.ActiveStateName }.Concat(player.Scene.Popups.Keys.Where(player.IsOnScreen));
+                seen.AddRange(now.Where(each => !seen.Contains(each)));
+                return player.Scene.Fsm.ActiveStateName == state;
+            }, maxSeconds), "not in " + state + " after " + string.Join(", ", seen));
+            return seen;
+        }
+
+        public static List<string> Spin(Player player)
+        {
+            Assert.Equal("", player.Do("spin"));
+            return RunTo(player, "Idle");
+        }
+    }
+}
