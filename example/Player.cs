@@ -12,6 +12,7 @@ namespace MultiSlot.Example
     public class Player
     {
         public const float ClickSeconds = 0.2f;
+        private const float OffScreen = 5000f;
 
         public Player(SlotScene scene)
         {
@@ -59,7 +60,7 @@ namespace MultiSlot.Example
             {
                 return "unknown command: " + command;
             }
-            if (!target.activeInHierarchy)
+            if (!OnScreen(target))
             {
                 return "not on screen: " + command;
             }
@@ -82,6 +83,11 @@ namespace MultiSlot.Example
             text.AppendLine("popups: " + string.Join(", ", Scene.Popups.Where(popup => popup.Value.activeInHierarchy).Select(popup => popup.Key)));
             text.AppendLine("buttons: " + string.Join(", ", Scene.Buttons.Where(button => Clickable(button.Value)).Select(button => button.Key)));
             return text.ToString();
+        }
+
+        public bool CanClick(string command)
+        {
+            return Clickable(Scene.Buttons[command]);
         }
 
         public bool IsOnScreen(string popup)
@@ -107,10 +113,16 @@ namespace MultiSlot.Example
             }
         }
 
+        // Shown, and not moved off the screen (as UIBridge.Hide and the wheel's button are).
+        private static bool OnScreen(GameObject go)
+        {
+            return go.activeInHierarchy && Mathf.Abs(go.transform.position.x) < OffScreen;
+        }
+
         private static bool Clickable(GameObject go)
         {
             var button = go.GetComponent<UIButton>();
-            return go.activeInHierarchy && (button == null || button.isEnabled);
+            return OnScreen(go) && (button == null || button.isEnabled);
         }
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for UnityEngine.Animation, AnimationState, AnimationClip, AnimationEvent and WrapMode (Unity 4 legacy animation): clips are timers with a length and events; a playing clip advances with scaled time * speed in Engine's frame loop, sends each event's function as a message to its GameObject at the event's time, and stops at its end (Once) or wraps (Loop). The default clip plays when the object becomes active where playAutomatically is set.
+// Stand-in for UnityEngine.Animation, AnimationState, AnimationClip, AnimationCurve, AnimationEvent and WrapMode (Unity 4 legacy animation): clips are timers with a length, events and position curves; a playing clip advances with scaled time * speed in Engine's frame loop, sends each event's function as a message to its GameObject at the event's time, and stops at its end (Once) or wraps (Loop). The default clip plays when the object becomes active where playAutomatically is set.
 //
 // Host API: new AnimationClip { name = "Show", length = 1f, wrapMode = WrapMode.Once }, clip.AddEvent(new AnimationEvent
-// { time = 0.5f, functionName = "OnShown" }), animation.AddClip(clip, "Show"), animation.clip = clip (the default clip).
+// { time = 0.5f, functionName = "OnShown" }), clip.SetCurve("Child", typeof(Transform), "localPosition.x",
+// AnimationCurve.Linear(0, -100, 1, 0)), animation.AddClip(clip, "Show"), animation.clip = clip (the default clip).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -45,6 +46,63 @@ namespace UnityEngine
         internal List<AnimationEvent> Events
         {
             get { return eventList; }
+        }
+
+        internal readonly List<KeyValuePair<string, AnimationCurve>> Curves = new List<KeyValuePair<string, AnimationCurve>>();
+
+        /// <summary>Animates a Transform's localPosition.x, .y or .z of the child at relativePath ("" for the object itself).</summary>
+        public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
+        {
+            Curves.Add(new KeyValuePair<string, AnimationCurve>(relativePath + "|" + propertyName, curve));
+        }
+
+        internal void Sample(Transform root, float time)
+        {
+            foreach (var pair in Curves)
+            {
+                var parts = pair.Key.Split('|');
+                var target = parts[0].Length == 0 ? root : root.Find(parts[0]);
+                if (target == null)
+                {
+                    continue;
+                }
+                var position = target.localPosition;
+                var value = pair.Value.Evaluate(time);
+                switch (parts[1])
+                {
+                    case "localPosition.x": position.x = value; break;
+                    case "localPosition.y": position.y = value; break;
+                    case "localPosition.z": position.z = value; break;
+                }
+                target.localPosition = position;
+            }
+        }
+    }
+
+    /// <summary>Stand-in for UnityEngine.AnimationCurve: values between keys are interpolated linearly.</summary>
+    public sealed class AnimationCurve
+    {
+        private readonly float[] times;
+        private readonly float[] values;
+
+        private AnimationCurve(float[] times, float[] values)
+        {
+            this.times = times;
+            this.values = values;
+        }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(new[] { timeStart, timeEnd }, new[] { valueStart, valueEnd });
+        }
+
+        public float Evaluate(float time)
+        {
+            if (time <= times[0] || times[1] <= times[0])
+            {
+                return time <= times[0] ? values[0] : values[1];
+            }
+            return time >= times[1] ? values[1] : values[0] + (values[1] - values[0]) * (time - times[0]) / (times[1] - times[0]);
         }
     }
 
@@ -230,6 +288,10 @@ namespace UnityEngine
                 var length = state.length;
                 var loop = state.clip != null && state.clip.wrapMode == WrapMode.Loop && length > 0f;
                 state.time = to;
+                if (state.clip != null)
+                {
+                    state.clip.Sample(transform, to);
+                }
                 if (!FireEvents(state, id, from, to))
                 {
                     continue;
