@@ -1,4 +1,4 @@
-// Stand-in for NGUI's NGUITools (AddChild, SetChildLayer) and UIRoot.Broadcast (sends a message to every active object of the scene).
+// Stand-in for NGUI's NGUITools (AddChild, SetChildLayer) and UIRoot.Broadcast (sends a message to every active object under a UIRoot).
 using UnityEngine;
 
 public static class NGUITools
@@ -38,10 +38,15 @@ public class UIRoot : MonoBehaviour
     {
         foreach (var go in Engine.LiveObjects())
         {
-            if (go.activeInHierarchy)
+            if (go.activeInHierarchy && UnderRoot(go.transform))
             {
                 go.SendMessage(funcName, param, SendMessageOptions.DontRequireReceiver);
             }
         }
+    }
+
+    private static bool UnderRoot(Transform t)
+    {
+        return t != null && (t.GetComponent<UIRoot>() != null || UnderRoot(t.parent));
     }
 }

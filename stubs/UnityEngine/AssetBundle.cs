@@ -1,27 +1,31 @@
-// Stand-in for UnityEngine.AssetBundle (Unity 4): a set of named assets; built by the host (new AssetBundle(), AddAsset, Register under a URL or path) or from a folder (its files, by path without extension, as TextAssets). WWW.assetBundle gives the one registered under the URL, else the folder at the URL's path.
+// Stand-in for UnityEngine.AssetBundle (Unity 4): a set of named assets (names compared ignoring case); built by the host (new AssetBundle(), AddAsset, Register under a URL or path), or read from a folder or from a bundle file's bytes (a zip archive), their files by path without extension as TextAssets. WWW.assetBundle gives a new bundle at each load: of the one registered under the URL or path, else of the folder at the path, else of the bytes read or downloaded (null when they are no archive).
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 
 namespace UnityEngine
 {
     public sealed class AssetBundle : Object
     {
         private static readonly Dictionary<string, AssetBundle> registered = new Dictionary<string, AssetBundle>();
-        private readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
-        private readonly string folder;
+        private readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
         public AssetBundle()
         {
         }
 
-        /// <summary>A bundle whose assets are also the files of this folder.</summary>
+        /// <summary>A bundle of this folder's files.</summary>
         public AssetBundle(string folder)
         {
-            this.folder = folder;
             name = Path.GetFileName(folder.TrimEnd('/', '\\'));
+            foreach (var file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+            {
+                AddFile(Path.GetRelativePath(folder, file), File.ReadAllBytes(file));
+            }
         }
 
-        /// <summary>Host API: WWW(url).assetBundle returns this bundle (url compared as given, and as a local path).</summary>
+        /// <summary>Host API: WWW(url).assetBundle loads this bundle (url compared as given, and as a local path).</summary>
         public static void Register(string url, AssetBundle bundle)
         {
             registered[Key(url)] = bundle;
@@ -32,18 +36,48 @@ namespace UnityEngine
             registered.Clear();
         }
 
-        internal static AssetBundle Find(string url, string localPath)
+        internal static AssetBundle Find(string url, string localPath, byte[] bytes)
         {
             AssetBundle bundle;
             if (registered.TryGetValue(Key(url), out bundle) || (localPath != null && registered.TryGetValue(Key(localPath), out bundle)))
             {
-                return bundle;
+                var loaded = new AssetBundle { name = bundle.name };
+                foreach (var pair in bundle.assets)
+                {
+                    loaded.assets[pair.Key] = pair.Value;
+                }
+                return loaded;
             }
             if (localPath != null && Directory.Exists(localPath))
             {
                 return new AssetBundle(localPath);
             }
-            return null;
+            return bytes != null && bytes.Length > 0 ? FromArchive(bytes) : null;
+        }
+
+        private static AssetBundle FromArchive(byte[] bytes)
+        {
+            try
+            {
+                using (var archive = new ZipArchive(new MemoryStream(bytes)))
+                {
+                    var bundle = new AssetBundle();
+                    foreach (var entry in archive.Entries)
+                    {
+                        using (var stream = entry.Open())
+                        using (var data = new MemoryStream())
+                        {
+                            stream.CopyTo(data);
+                            bundle.AddFile(entry.FullName, data.ToArray());
+                        }
+                    }
+                    return bundle;
+                }
+            }
+            catch (InvalidDataException)
+            {
+                return null;
+            }
         }
 
         private static string Key(string url)
@@ -51,10 +85,18 @@ namespace UnityEngine
             return (url ?? string.Empty).Replace('\\', '/');
         }
 
+        private void AddFile(string path, byte[] bytes)
+        {
+            if (Path.GetFileName(path).Length > 0 && !path.EndsWith(".meta", StringComparison.OrdinalIgnoreCase))
+            {
+                assets[Key(Path.ChangeExtension(path, null))] = new TextAsset(Path.GetFileNameWithoutExtension(path), bytes);
+            }
+        }
+
         /// <summary>Host API: adds an asset under a path without extension, as Load finds it.</summary>
         public void AddAsset(string path, Object asset)
         {
-            assets[path.Replace('\\', '/')] = asset;
+            assets[Key(path)] = asset;
             var go = asset as GameObject;
             if (go != null)
             {
@@ -65,23 +107,7 @@ namespace UnityEngine
         public Object Load(string name)
         {
             Object asset;
-            if (isDestroyed)
-            {
-                return null;
-            }
-            if (assets.TryGetValue(name.Replace('\\', '/'), out asset))
-            {
-                return asset;
-            }
-            if (folder != null)
-            {
-                var file = Resources.FindFile(Path.Combine(folder, name));
-                if (file != null)
-                {
-                    return TextAsset.FromFile(file);
-                }
-            }
-            return null;
+            return !isDestroyed && assets.TryGetValue(Key(name), out asset) ? asset : null;
         }
 
         public void Unload(bool unloadAllLoadedObjects)

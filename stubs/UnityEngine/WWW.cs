@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW (Unity 4): file:// addresses and plain paths are read from disk, http(s) ones are fetched with HttpClient (failures set error); the request is complete when the constructor returns (a coroutine yielding it resumes on the next frame).
+// Stand-in for UnityEngine.WWW (Unity 4): file:// addresses and plain paths are read from disk, http(s) ones are fetched with HttpClient (failures set error), assetBundle made of what was read (see AssetBundle); the request is complete when the constructor returns (a coroutine yielding it resumes on the next frame).
 using System;
 using System.IO;
 using System.Net.Http;
@@ -37,7 +37,7 @@ namespace UnityEngine
                     {
                         data = File.ReadAllBytes(localPath);
                     }
-                    else if (!Directory.Exists(localPath) && AssetBundle.Find(url, localPath) == null)
+                    else if (!Directory.Exists(localPath) && AssetBundle.Find(url, localPath, null) == null)
                     {
                         error = "Couldn't open file " + localPath;
                     }
@@ -74,7 +74,7 @@ namespace UnityEngine
 
         public AssetBundle assetBundle
         {
-            get { return error == null ? AssetBundle.Find(url, localPath) : null; }
+            get { return error == null ? AssetBundle.Find(url, localPath, data) : null; }
         }
 
         public void Dispose()

@@ -102,7 +102,7 @@ namespace Assets.Scripts.Controllers.AssetBundles.Entities
 			assetBundlesByPath [normilizedPath] = assetBundleData;
 			assetBundlesPathList.Add (normilizedPath);
 
-			if (assetBundlesByName.ContainsKey (assetBundleData.Name)) {
+			if (assetBundlesByName.ContainsKey (assetBundleData.Name) && assetBundlesByName [assetBundleData.Name] != assetBundleData) {
 				Logger.LogErrorFormat ("There're multiple asset bundles with the same name: {0}", "ASSET_BUNDLES", assetBundleData.Name);
 				throw new InvalidOperationException("There're multiple asset bundles with the same name: " + assetBundleData.Name);
 			}

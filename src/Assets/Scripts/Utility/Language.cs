@@ -1,4 +1,5 @@
 public enum Language
 {
-    English = 0
+    English = 0,
+    Russian = 1
 }

@@ -105,11 +105,8 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>
 	protected override void UniqueAwake()
 	{
 		GameContext.CurrentGameFlow = this.LoadGlobalGameFlow();
-		if ((Application.isEditor && Configuration.Instance.debug) || Configuration.Instance.useLocalBundles)
-		{
-			AssetBundlesConfigData data = LoadDataFromJson<AssetBundlesConfigData>("Configuration/AssetBundlesConfig");
-			this.Initialize(data);
-		}
+		AssetBundlesConfigData data = LoadDataFromJson<AssetBundlesConfigData>("Configuration/AssetBundlesConfig");
+		this.Initialize(data);
 	}
 
     public void Initialize(AssetBundlesConfigData config) {
