@@ -18,12 +18,12 @@ public class AssetsBundlesManager : MonoBehaviour
 	public event EventHandler<LoadAssetBundleEventArgs> AssetBundleLoaded;
 
 	public void SaveAssetBundlesVersion(AssetBundleData data){		
-		PlayerPrefs.SetString(data.Name, data.Version);
+		PlayerPrefs.SetString(data.GetBundlePath(), data.Version);
 		PlayerPrefs.Save();
 	}
 
 	public string GetAssetBundlesLocalVersion(AssetBundleData data) {
-		return PlayerPrefs.GetString(data.Name, string.Empty);
+		return PlayerPrefs.GetString(data.GetBundlePath(), string.Empty);
 	}
 
 	public AssetBundlesMap AssetBundlesMap {
