@@ -69,13 +69,14 @@ namespace MultiSlot.Tests
             Engine.Reset();
             data = TestManagers.NewData();
             Application.streamingAssetsPath = Path.Combine(data, "StreamingAssets");
+            Configuration.Instance.useLocalBundles = false;
         }
 
         public void Dispose()
         {
             server.Close();
             Application.streamingAssetsPath = null;
-            Configuration.Instance.useLocalBundles = false;
+            Configuration.Instance.useLocalBundles = true;
             Configuration.Instance.debug = false;
         }
 
