@@ -59,6 +59,7 @@ namespace MultiSlot.Example
             {
                 return "unknown command: " + command;
             }
+            target = InScene(target);
             if (!target.activeInHierarchy)
             {
                 return "not on screen: " + command;
@@ -80,7 +81,7 @@ namespace MultiSlot.Example
             var labels = Scene.Root.GetComponentsInChildren<UILabel>(false).Where(label => label.enabled && !string.IsNullOrEmpty(label.text));
             text.AppendLine("labels: " + string.Join(", ", labels.Select(label => label.name + "=" + label.text)));
             text.AppendLine("popups: " + string.Join(", ", Scene.Popups.Where(popup => popup.Value.activeInHierarchy).Select(popup => popup.Key)));
-            text.AppendLine("buttons: " + string.Join(", ", Scene.Buttons.Where(button => Clickable(button.Value)).Select(button => button.Key)));
+            text.AppendLine("buttons: " + string.Join(", ", Scene.Buttons.Where(button => Clickable(InScene(button.Value))).Select(button => button.Key)));
             return text.ToString();
         }
 
@@ -105,6 +106,21 @@ namespace MultiSlot.Example
             {
                 return " ~";
             }
+        }
+
+        // A button of a prefab: its copy in the scene, where there is one.
+        private GameObject InScene(GameObject button)
+        {
+            var root = button.transform;
+            while (root.parent != null)
+            {
+                root = root.parent;
+            }
+            if (!Scene.Prefabs.Contains(root.gameObject))
+            {
+                return button;
+            }
+            return Scene.Root.GetComponentsInChildren<UIButton>(false).Select(each => each.gameObject).FirstOrDefault(each => each.name == button.name) ?? button;
         }
 
         private static bool Clickable(GameObject go)

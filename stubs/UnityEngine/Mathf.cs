@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Mathf and UnityEngine.Random (Unity 4): the float helpers the scripts use, and random floats (setting Random.seed makes them repeatable).
+// Stand-in for UnityEngine.Mathf and UnityEngine.Random (Unity 4): the float helpers the scripts use, and random floats and ints (setting Random.seed makes them repeatable).
 using System;
 
 namespace UnityEngine
@@ -46,6 +46,12 @@ namespace UnityEngine
         public static float Range(float min, float max)
         {
             return min + (float)generator.NextDouble() * (max - min);
+        }
+
+        /// <summary>An int in [min, max).</summary>
+        public static int Range(int min, int max)
+        {
+            return generator.Next(min, max);
         }
     }
 }

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+namespace MultiSlot.Example
+{
+    // The minigames' prefabs on MinigamesManager: the double-up game (red or black) and the bonus box game (three boxes).
+    public partial class SlotScene
+    {
+        private void BuildMinigames(GameObject go)
+        {
+            Add<MinigamesManager>(go, "minigamesRoot", Child(Root, "MinigamesRoot"), "doublerGamePrefab", DoublerGamePrefab(), "gameBoxPrefab", GameBoxPrefab());
+        }
+
+        private GameObject DoublerGamePrefab()
+        {
+            var go = new GameObject("DoublerGame");
+            var view = Child(go, "DoublerGameView");
+            Add<DoublerGame>(go, "view", view, "coinsLabel", Widget<UILabel>(view, "DoubleCoins"),
+                "redButton", Button(view, "red", null), "blackButton", Button(view, "black", null));
+            return Prefab(go);
+        }
+
+        private GameObject GameBoxPrefab()
+        {
+            var go = new GameObject("GameBox");
+            var view = Child(go, "GameBoxView");
+            var boxes = new UIButton[3];
+            for (var box = 0; box < boxes.Length; box++)
+            {
+                boxes[box] = Button(view, "box " + (box + 1), null);
+            }
+            Add<GameBox>(go, "view", view, "boxButtons", boxes, "boxCoins", new[] { 50, 100, 200 });
+            return Prefab(go);
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using GameLogic;
+using UnityEngine;
+using Xunit;
+
+namespace MultiSlot.Tests
+{
+    // The double-up game after a win and the bonus box game after a bonus symbol, as a player plays them.
+    public class MinigameTests
+    {
+        private const int Maiden = 0;
+
+        // The exp config's chance (of 1000) of a bonus symbol on a winning spin, read again by the game.
+        private static void BonusGameRate(int rate)
+        {
+            var exp = File.ReadAllText(Path.Combine(Resources.Root, "config", "exp.txt"));
+            Resources.Register("config/exp", new TextAsset("exp", Encoding.UTF8.GetBytes("bonusgame.win=" + rate + "\n" + exp)));
+            TestScene.Manager.exp.readConfig(new Configmanager_ini(new GameLogicWrapper.UnityConfigProfider(), "exp"));
+        }
+
+        [Fact]
+        public void The_double_game_doubles_the_win_or_loses_it_and_turns_the_button_off()
+        {
+            var player = TestScene.Start(Maiden);
+            var line = TestGame.At(TestGame.Strips("mythicmaiden", "roller"), 1, 3, 7, 7, 7);
+            TestScene.Force(line, line);
+            BonusGameRate(0);
+            var doubler = player.Scene.Buttons["double"].GetComponent<DoublerButtonController>();
+            var results = new List<int>();
+            foreach (var color in new[] { "red", "black" })
+            {
+                player.Do("spin");
+                player.Do("spin");
+                TestScene.RunTo(player, "Idle");
+                Engine.Run(3f);
+                var win = TestScene.Manager.getCurrentWin();
+                var coins = TestScene.Coins(player);
+                Assert.True(doubler.IsEnabled);
+
+                Assert.Equal("", player.Do("double"));
+                Assert.Equal(win.ToString(), player.Label("DoubleCoins"));
+                UnityEngine.Random.seed = 7;
+                Assert.Equal("", player.Do(color));
+                Engine.Run(4f);
+                Assert.Equal("", player.Do("finish ok"));
+                Engine.Run(2f);
+
+                var result = int.Parse(player.Label("Win"));
+                Assert.Contains(result, new[] { 0, 2 * win });
+                Assert.Equal(coins - win + result, TestScene.Coins(player));
+                Assert.False(doubler.IsEnabled);
+                results.Add(result);
+            }
+            Assert.True(results.Contains(0) && results.Exists(result => result > 0), string.Join(", ", results));
+        }
+
+        [Fact]
+        public void A_bonus_symbol_starts_the_box_game_which_pays_its_box_into_the_coins()
+        {
+            var player = TestScene.Start(Maiden);
+            BonusGameRate(1000);
+            TestScene.Force(TestGame.At(TestGame.Strips("mythicmaiden", "roller"), 1, 3, 7, 7, 7));
+
+            player.Do("spin");
+            TestScene.RunTo(player, "CheckMiniGame");
+            Engine.Run(1f);
+            Assert.Contains(" 22", player.Show());
+            var coins = TestScene.Manager.getCoins();
+            Assert.Equal("", player.Do("box 2"));
+            Assert.Equal("not on screen: box 1", player.Do("box 1"));
+            Engine.Run(4f);
+            Assert.Equal("CheckMiniGame", player.Scene.Fsm.ActiveStateName);
+            player.Do("finish ok");
+            TestScene.RunTo(player, "Idle");
+            Engine.Run(2f);
+
+            var level = TestScene.Manager.getBetLevel();
+            Assert.Contains(TestScene.Coins(player) - coins, new[] { 50 * level, 100 * level, 200 * level });
+        }
+    }
+}
