@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using GameLogic;
 using MultiSlot.Example;
 using UnityEngine;
@@ -13,16 +14,20 @@ namespace MultiSlot.Tests
     // The example's scene and player, started as a new player or again on the same data.
     public static class TestScene
     {
-        public static Player Start(int game)
+        // exp: lines of the exp config that come before the shipped ones (the first of a key wins); by default no
+        // bonus symbol falls, so that a spin goes as the test forces it.
+        public static Player Start(int game, params string[] exp)
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "MultiSlotTests", Guid.NewGuid().ToString());
-            return Restart(game);
+            return Restart(game, exp);
         }
 
-        public static Player Restart(int game)
+        public static Player Restart(int game, params string[] exp)
         {
             Engine.Reset();
             typeof(Initialize).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            var lines = string.Join("\n", exp.Concat(new[] { "bonusgame.win=0", "bonusgame.nowin=0" }));
+            Resources.Register("config/exp", new TextAsset("exp", Encoding.UTF8.GetBytes(lines + "\n" + File.ReadAllText(Path.Combine(Resources.Root, "config", "exp.txt")))));
             return Player.Start(game);
         }
 
