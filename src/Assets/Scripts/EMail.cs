@@ -4,6 +4,9 @@ using System.Threading;
 
 public class EMail
 {
+    public static string SmtpHost = "smtp.gmail.com";
+    public static int SmtpPort = 587;
+
     public static void SendSupport(string message, string mail)
     {
         var newMessage = string.Format("Support Mail - {0} Message - {1}", mail, message);
@@ -28,9 +31,9 @@ public class EMail
             msg.Subject = subject;
             msg.Body = message;
 
-            var smtp = new SmtpClient("smtp.gmail.com")
+            var smtp = new SmtpClient(SmtpHost)
             {
-                Port = 587,
+                Port = SmtpPort,
                 Credentials = new NetworkCredential(
                     "app-mail@mailer.example",
                     "SMTP_PASSWORD"),
