@@ -1,9 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Security;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using Xunit;
 
@@ -18,11 +15,6 @@ namespace MultiSlot.Tests
         {
             EMail.SmtpHost = "localhost";
             EMail.SmtpPort = 2525;
-            var serverCertificate = X509Certificate2.CreateFromPem(File.ReadAllText(Server + "cert.pem"));
-#pragma warning disable SYSLIB0014
-            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) =>
-                errors == SslPolicyErrors.None || serverCertificate.Equals(certificate);
-#pragma warning restore SYSLIB0014
             var comment = Guid.NewGuid().ToString("N").Substring(0, 12);
 
             EMail.SendSupport(comment, "player@example.com");

@@ -4,8 +4,8 @@ using System.Threading;
 
 public class EMail
 {
-    public static string SmtpHost = "smtp.gmail.com";
-    public static int SmtpPort = 587;
+    public static string SmtpHost = System.Environment.GetEnvironmentVariable("MULTISLOT_SMTP_HOST") ?? "smtp.gmail.com";
+    public static int SmtpPort = int.Parse(System.Environment.GetEnvironmentVariable("MULTISLOT_SMTP_PORT") ?? "587");
 
     public static void SendSupport(string message, string mail)
     {
