@@ -32,7 +32,7 @@ namespace MultiSlot.Tests
             Assert.True(manager.turn());
 
             var line = Line(manager, 0);
-            Assert.Equal(5000 * manager.getBetLevel() / 100, line.value);
+            Assert.Equal(10000 * manager.getBetLevel() / 100, line.value);
             Assert.Equal(GameClassWin.cw5OfKind, line.classWin);
             Assert.True(line.cells.All(c => c.win && c.row == 1));
             Assert.Equal(coins - bet + manager.getCurrentWin(), manager.getCoins());
@@ -80,7 +80,7 @@ namespace MultiSlot.Tests
             manager.turn();
             Assert.Equal(2, manager.getCurrentMultipier());
             manager.turn();
-            Assert.Equal(2 * 5000 * manager.getBetLevel() / 100, Line(manager, 0).value);
+            Assert.Equal(2 * 10000 * manager.getBetLevel() / 100, Line(manager, 0).value);
 
             while (manager.getNextState() == GameState.gsFreespin) manager.turn();
             Assert.True(manager.getCurrentMultipier() >= 2);
@@ -350,11 +350,11 @@ namespace MultiSlot.Tests
             TestGame.Force(manager, TestGame.At(strips, 1, 3, W, 9, W, 9, -1), TestGame.At(strips, 1, 3, W, W, 9, -1, -1));
 
             manager.turn();
-            Assert.Equal(500 * manager.getBetLevel() / 100, Line(manager, 0).value);
+            Assert.Equal(1500 * manager.getBetLevel() / 100, Line(manager, 0).value);
             Assert.Equal(new[] { true, true, true, true, false }, Line(manager, 0).cells.Select(c => c.win));
 
             manager.turn();
-            Assert.Equal(100 * manager.getBetLevel() / 100, Line(manager, 0).value);
+            Assert.Equal(500 * manager.getBetLevel() / 100, Line(manager, 0).value);
         }
 
         [Fact]
@@ -378,7 +378,7 @@ namespace MultiSlot.Tests
         {
             var io = new GameLogicWrapper.UnityConfigProfider();
             var config = new Configmanager(io, "mythicmaiden");
-            Assert.Equal(new[] { "2", "3", "line", "10" }, config.getValues("pay")[3]);
+            Assert.Equal(new[] { "2", "3", "line", "100" }, config.getValues("pay")[3]);
             Assert.Equal(10, config.getValues("betline").Length);
             Assert.Equal("1,1,1,1,1", config.getValue("betline"));
             Assert.Null(config.getValues("levels"));
