@@ -20,9 +20,9 @@ namespace MultiSlot.Example
 
         public SlotScene Scene { get; private set; }
 
-        public static Player Start(int gameMechanic)
+        public static Player Start(int gameMechanic, bool cardsOfFate = false)
         {
-            var player = new Player(SlotScene.Load(gameMechanic));
+            var player = new Player(SlotScene.Load(gameMechanic, cardsOfFate));
             Engine.Run(1f);
             return player;
         }

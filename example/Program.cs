@@ -12,10 +12,10 @@ namespace MultiSlot.Example
             var game = args.Length > 0 ? Array.IndexOf(Games, args[0]) : 0;
             if (game < 0)
             {
-                Console.Error.WriteLine("usage: example [maiden|angler|starburst]");
+                Console.Error.WriteLine("usage: example [maiden|angler|starburst] [fate]");
                 return 2;
             }
-            var player = Player.Start(game);
+            var player = Player.Start(game, args.Length > 1 && args[1] == "fate");
             Console.Write(player.Show());
             string line;
             while (!Application.QuitRequested && (line = Console.ReadLine()) != null)

@@ -13,17 +13,18 @@ namespace MultiSlot.Tests
     // The example's scene and player, started as a new player or again on the same data.
     public static class TestScene
     {
-        public static Player Start(int game)
+        public static Player Start(int game, bool cardsOfFate = false)
         {
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "MultiSlotTests", Guid.NewGuid().ToString());
-            return Restart(game);
+            return Restart(game, cardsOfFate);
         }
 
-        public static Player Restart(int game)
+        public static Player Restart(int game, bool cardsOfFate = false)
         {
             Engine.Reset();
             typeof(Initialize).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            return Player.Start(game);
+            GameContext.GameLogic = null;
+            return Player.Start(game, cardsOfFate);
         }
 
         public static GameManager Manager
