@@ -18,17 +18,23 @@ namespace MultiSlot.Tests
         // bonus symbol falls, so that a spin goes as the test forces it.
         public static Player Start(int game, params string[] exp)
         {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "MultiSlotTests", Guid.NewGuid().ToString());
-            return Restart(game, exp);
+            return Start(game, false, exp);
         }
 
-        public static Player Restart(int game, params string[] exp)
+        public static Player Start(int game, bool cardsOfFate, params string[] exp)
+        {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "MultiSlotTests", Guid.NewGuid().ToString());
+            return Restart(game, cardsOfFate, exp);
+        }
+
+        public static Player Restart(int game, bool cardsOfFate = false, params string[] exp)
         {
             Engine.Reset();
             typeof(Initialize).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            GameContext.GameLogic = null;
             var lines = string.Join("\n", exp.Concat(new[] { "bonusgame.win=0", "bonusgame.nowin=0" }));
             Resources.Register("config/exp", new TextAsset("exp", Encoding.UTF8.GetBytes(lines + "\n" + File.ReadAllText(Path.Combine(Resources.Root, "config", "exp.txt")))));
-            return Player.Start(game);
+            return Player.Start(game, cardsOfFate);
         }
 
         public static GameManager Manager
