@@ -82,6 +82,7 @@ namespace MultiSlot.Example
             text.AppendLine("labels: " + string.Join(", ", labels.Select(label => label.name + "=" + label.text)));
             text.AppendLine("popups: " + string.Join(", ", Scene.Popups.Where(popup => popup.Value.activeInHierarchy).Select(popup => popup.Key)));
             text.AppendLine("buttons: " + string.Join(", ", Scene.Buttons.Where(button => Clickable(button.Value)).Select(button => button.Key)));
+            text.AppendLine("toggles: " + string.Join(", ", Scene.Root.GetComponentsInChildren<UIToggle>(false).Select(toggle => toggle.name + "=" + (toggle.value ? "on" : "off"))));
             return text.ToString();
         }
 

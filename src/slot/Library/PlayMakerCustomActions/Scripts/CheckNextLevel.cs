@@ -40,6 +40,7 @@ public class CheckNextLevel: GameStateFsmAction
         base.OnUpdate();
         if (launchPopup && !ratePopup.IsShown)
         {
+            launchPopup = false;
             shown = true;
             PlayerPrefs.SetInt("RatePopup", 1);
             FinishState();
