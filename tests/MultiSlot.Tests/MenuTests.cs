@@ -109,7 +109,7 @@ namespace MultiSlot.Tests
             player.Do("bad");
             Engine.Run(2f);
             Assert.Equal("not on screen: good", player.Do("good"));
-            Assert.True(player.Scene.Buttons["send"].activeInHierarchy);
+            Assert.True(player.CanClick("send"));
             Assert.Equal("CheckNextLevel", player.Scene.Fsm.ActiveStateName);
         }
     }
