@@ -46,25 +46,21 @@ namespace MultiSlot.Tests
         }
 
         // Four quiet spins, the advertise spin that pays coins, four more and the one that offers a game (where the sync
-        // is loaded by then): the scene in the last advertise spin asked for (again where a bonus symbol came with it,
-        // as its bonus game would follow).
+        // is loaded by then): the scene in the last advertise spin asked for.
         private static Player ToAdvertise(bool cardsOfFate, bool gameMode)
         {
-            for (var tries = 0; ; tries++)
+            var player = TestScene.Start(Maiden, cardsOfFate);
+            var game = GameContext.GameLogic;
+            QuietSpins(game, TestScene.Manager, 4);
+            if (gameMode)
             {
-                var player = TestScene.Start(Maiden, cardsOfFate);
-                var game = GameContext.GameLogic;
+                Assert.True(Advertise(game.Spin()));
                 QuietSpins(game, TestScene.Manager, 4);
-                if (gameMode)
-                {
-                    Assert.True(Advertise(game.Spin()));
-                    QuietSpins(game, TestScene.Manager, 4);
-                }
-                player.Do("spin");
-                TestScene.RunTo(player, "ShowTotalWinPopup");
-                Assert.True(Advertise(game.SpinResult));
-                if (game.SpinResult.BonusGameLine == null || tries == 3) return player;
             }
+            player.Do("spin");
+            TestScene.RunTo(player, "ShowTotalWinPopup");
+            Assert.True(Advertise(game.SpinResult));
+            return player;
         }
 
         // The wheel's turns and the clock's three minutes, run at a coarser frame step.
