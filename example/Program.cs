@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using UnityEngine;
 
 namespace MultiSlot.Example
@@ -23,7 +24,25 @@ namespace MultiSlot.Example
                 Console.Write(Prefix(player.Do(line)));
             }
             Application.Quit();
+            WaitForBackgroundWork();
             return 0;
+        }
+
+        // The game keeps running on a device while work it queued (a mail) is done; here the process waits for it.
+        private static void WaitForBackgroundWork()
+        {
+            for (var waited = 0; waited < 60000 && (ThreadPool.PendingWorkItemCount > 0 || BusyWorkers() > 0); waited += 100)
+            {
+                Thread.Sleep(100);
+            }
+        }
+
+        private static int BusyWorkers()
+        {
+            int maxWorkers, maxIo, workers, io;
+            ThreadPool.GetMaxThreads(out maxWorkers, out maxIo);
+            ThreadPool.GetAvailableThreads(out workers, out io);
+            return maxWorkers - workers;
         }
 
         private static string Prefix(string output)
