@@ -48,34 +48,40 @@ namespace UnityEngine
             get { return eventList; }
         }
 
-        internal readonly List<KeyValuePair<string, AnimationCurve>> Curves = new List<KeyValuePair<string, AnimationCurve>>();
+        private readonly List<PositionCurve> curves = new List<PositionCurve>();
 
         /// <summary>Animates a Transform's localPosition.x, .y or .z of the child at relativePath ("" for the object itself).</summary>
         public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
         {
-            Curves.Add(new KeyValuePair<string, AnimationCurve>(relativePath + "|" + propertyName, curve));
+            curves.Add(new PositionCurve { Path = relativePath, Axis = "xyz".IndexOf(propertyName[propertyName.Length - 1]), Curve = curve });
         }
 
         internal void Sample(Transform root, float time)
         {
-            foreach (var pair in Curves)
+            foreach (var curve in curves)
             {
-                var parts = pair.Key.Split('|');
-                var target = parts[0].Length == 0 ? root : root.Find(parts[0]);
+                var target = curve.Path.Length == 0 ? root : root.Find(curve.Path);
                 if (target == null)
                 {
                     continue;
                 }
                 var position = target.localPosition;
-                var value = pair.Value.Evaluate(time);
-                switch (parts[1])
+                var value = curve.Curve.Evaluate(time);
+                switch (curve.Axis)
                 {
-                    case "localPosition.x": position.x = value; break;
-                    case "localPosition.y": position.y = value; break;
-                    case "localPosition.z": position.z = value; break;
+                    case 0: position.x = value; break;
+                    case 1: position.y = value; break;
+                    case 2: position.z = value; break;
                 }
                 target.localPosition = position;
             }
+        }
+
+        private sealed class PositionCurve
+        {
+            public string Path;
+            public int Axis;
+            public AnimationCurve Curve;
         }
     }
 
@@ -98,11 +104,15 @@ namespace UnityEngine
 
         public float Evaluate(float time)
         {
-            if (time <= times[0] || times[1] <= times[0])
+            if (time <= times[0])
             {
-                return time <= times[0] ? values[0] : values[1];
+                return values[0];
             }
-            return time >= times[1] ? values[1] : values[0] + (values[1] - values[0]) * (time - times[0]) / (times[1] - times[0]);
+            if (time >= times[1])
+            {
+                return values[1];
+            }
+            return values[0] + (values[1] - values[0]) * (time - times[0]) / (times[1] - times[0]);
         }
     }
 
