@@ -108,18 +108,40 @@ namespace MultiSlot.Tests
         {
             var manager = TestGame.Start(GameLogicList.glStarburst);
             var strips = TestGame.Strips("starburst", "roller");
-            TestGame.Force(manager, TestGame.At(strips, 1, 3, 5, 6, W, 7, 8), TestGame.At(strips, 1, 3, 5, 5, 5, 5, 5));
+            TestGame.Force(manager, TestGame.At(strips, 1, 3, 5, 5, W, 7, 8), TestGame.At(strips, 1, 3, 5, 5, 5, 5, 5));
             int coins = manager.getCoins();
 
             Assert.False(manager.turn());
             Assert.Equal(3, manager.getFreezeList().Count);
             Assert.True(manager.getFreezeList().All(c => c.col == 2 && c.sym == W));
-            Assert.Equal(coins, manager.getCoins());
+            Assert.True(manager.getCurrentWin() > 0);
+            Assert.Equal(coins + manager.getCurrentWin(), manager.getCoins());
+            coins = manager.getCoins();
 
             Assert.True(manager.turn());
             Assert.Equal(new[] { W, W, W }, new[] { manager.getRoller()[0][2], manager.getRoller()[1][2], manager.getRoller()[2][2] });
             Assert.Empty(manager.getFreezeList());
             Assert.Equal(coins - manager.getBetValue() + manager.getCurrentWin(), manager.getCoins());
+        }
+
+        [Fact]
+        public void Starburst_wild_on_the_last_free_spin_respins_free_with_its_column()
+        {
+            var manager = TestGame.Start(GameLogicList.glStarburst);
+            var free = TestGame.Strips("starburst", "freespin_roller");
+            var plain = TestGame.At(free, 1, 3);
+            TestGame.Force(manager, new[] { TestGame.At(TestGame.Strips("starburst", "roller"), 0, 3, 0, 0, 0) }
+                .Concat(Enumerable.Repeat(plain, 9)).Concat(new[] { TestGame.At(free, 1, 3, 5, 6, W, 7, 8), plain }).ToArray());
+            for (int spin = 0; spin < 11; spin++) manager.turn();
+            Assert.Equal(0, manager.leftSpin());
+            Assert.Equal(GameState.gsFreespin, manager.getNextState());
+            int coins = manager.getCoins();
+
+            Assert.True(manager.turn());
+            Assert.Equal(GameState.gsFreespin, manager.getCurrentState());
+            Assert.Equal(new[] { W, W, W }, new[] { manager.getRoller()[0][2], manager.getRoller()[1][2], manager.getRoller()[2][2] });
+            Assert.Equal(coins + manager.getCurrentWin(), manager.getCoins());
+            Assert.Equal(GameState.gsBasic, manager.getNextState());
         }
 
         [Fact]

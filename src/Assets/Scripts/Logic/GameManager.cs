@@ -600,7 +600,7 @@ private void readConfig(IConfigmanager cm)
 				trec.value *= mp*betlevel;
 				trec.value = getBet2Value(trec.value);
 				currentwin += trec.value;
-				if (last_stop_turn) 
+				if (last_stop_turn || is_must_addwin()) 
 				{
 					this.addCoins(trec.value);
 				}

@@ -31,6 +31,12 @@ namespace GameLogic {
 			
 		}
 
+		protected override void after_turn_define_state(){
+			if (freeze_list.Count == 0){
+				base.after_turn_define_state();
+			}
+		}
+
 		protected override void perform_for_freeze(){
 			
 			base.perform_for_freeze();
