@@ -52,7 +52,7 @@ public class Initialize : GameStateFsmAction
 		var gameLogic = CreateGameLogic ();
 		GameContext.GameLogic = gameLogic;
 		InitializeControllers (gameLogic);
-        SetFreeSpins(gameLogic.GameMode == global::GameLogic.GameState.gsFreespin);
+        SetFreeSpins(gameLogic.NextGameMode == global::GameLogic.GameState.gsFreespin);
 		FinishState ();
 	}
 
