@@ -2,12 +2,17 @@ using UnityEngine;
 
 namespace MultiSlot.Example
 {
-    // The minigames' prefabs on MinigamesManager: the double-up game (red or black) and the bonus box game (three boxes).
+    // The minigames' prefabs in the shipped minigames bundle, as the editor builds it: the double-up game (red or black)
+    // and the bonus box game (three boxes).
     public partial class SlotScene
     {
         private void BuildMinigames(GameObject go)
         {
-            Add<MinigamesManager>(go, "minigamesRoot", Child(Root, "MinigamesRoot"), "doublerGamePrefab", DoublerGamePrefab(), "gameBoxPrefab", GameBoxPrefab());
+            Add<MinigamesManager>(go, "minigamesRoot", Child(Root, "MinigamesRoot"));
+            var bundle = new AssetBundle();
+            bundle.AddAsset("DoublerGame", DoublerGamePrefab());
+            bundle.AddAsset("GameBox", GameBoxPrefab());
+            AssetBundle.Register(Application.streamingAssetsPath + "/minigames.unity3d", bundle);
         }
 
         private GameObject DoublerGamePrefab()
@@ -28,7 +33,7 @@ namespace MultiSlot.Example
             {
                 boxes[box] = Button(view, "box " + (box + 1), null);
             }
-            Add<GameBox>(go, "view", view, "boxButtons", boxes, "boxCoins", new[] { 50, 100, 200 });
+            Add<GameBox>(go, "view", view, "boxButtons", boxes);
             return Prefab(go);
         }
     }

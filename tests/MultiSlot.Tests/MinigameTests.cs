@@ -46,7 +46,7 @@ namespace MultiSlot.Tests
         }
 
         [Fact]
-        public void A_bonus_symbol_starts_the_box_game_which_pays_its_box_into_the_coins()
+        public void A_bonus_symbol_starts_the_box_game_of_the_minigames_bundle_which_pays_its_box_into_the_coins()
         {
             var player = TestScene.Start(Maiden, "bonusgame.win=1000");
             TestScene.Force(TestGame.At(TestGame.Strips("mythicmaiden", "roller"), 1, 3, 7, 7, 7));
@@ -55,6 +55,7 @@ namespace MultiSlot.Tests
             TestScene.RunTo(player, "CheckMiniGame");
             Engine.Run(1f);
             Assert.Contains(" 22", player.Show());
+            Assert.True(ResourcesManager.Instance.IsAssetBundleLoaded("minigames"));
             var coins = TestScene.Manager.getCoins();
             Assert.Equal("", player.Do("box 2"));
             Assert.Equal("not on screen: box 1", player.Do("box 1"));

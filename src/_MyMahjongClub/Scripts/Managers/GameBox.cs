@@ -8,7 +8,7 @@ public class GameBox : Minigame
     protected UIButton[] boxButtons;
 
     [SerializeField]
-    protected int[] boxCoins;
+    protected int[] boxCoins = { 50, 100, 200 };
 
     private int[] boxes;
 

@@ -6,12 +6,6 @@ public class MinigamesManager : MonoBehaviour
     #region Fields
 
     [SerializeField]
-    protected GameObject doublerGamePrefab;
-
-    [SerializeField]
-    protected GameObject gameBoxPrefab;
-
-    [SerializeField]
     protected GameObject minigamesRoot;
 
     private IMinigame currentGame;
@@ -44,12 +38,12 @@ public class MinigamesManager : MonoBehaviour
 
     public IMinigame CreateDoublerGame()
     {
-        return CreateGame(doublerGamePrefab);
+        return CreateGame(ResourcesManager.Instance.LoadMinigame("Minigames/DoublerGame"));
     }
 
     public IMinigame CreateGameBox()
     {
-        return CreateGame(gameBoxPrefab);
+        return CreateGame(ResourcesManager.Instance.LoadMinigame("Minigames/GameBox"));
     }
 
     public void DestroyGame(IMinigame game)
@@ -86,7 +80,7 @@ public class MinigamesManager : MonoBehaviour
     {
         if (prefab == null)
         {
-            throw new InvalidOperationException("The minigame prefab is not set");
+            throw new InvalidOperationException("The minigame is not in its asset bundle");
         }
 
         DestroyGame(currentGame);
