@@ -60,6 +60,7 @@ namespace MultiSlot.Example
             {
                 return "unknown command: " + command;
             }
+            Engine.Step();
             target = InScene(target);
             if (!OnScreen(target))
             {
