@@ -208,7 +208,6 @@ namespace UnityEngine
             QualitySettings.ResetLevel();
             global::MasterAudio.ResetState();
             global::AndroidInAppPurchaseManager.ResetState();
-            Debug.Clear();
         }
 
         // ---- objects and messages ----
