@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Animation, AnimationState, AnimationClip, AnimationCurve, AnimationEvent and WrapMode (Unity 4 legacy animation): clips are timers with a length, events and position curves; a playing clip advances with scaled time * speed in Engine's frame loop, sends each event's function as a message to its GameObject at the event's time, and stops at its end (Once) or wraps (Loop). The default clip plays when the object becomes active where playAutomatically is set.
+// Stand-in for UnityEngine.Animation, AnimationState, AnimationClip, AnimationCurve, AnimationEvent and WrapMode (Unity 4 legacy animation): clips are timers with a length, events and position curves; a playing clip advances with scaled time * speed in Engine's frame loop, sends each event's function as a message to its GameObject at the event's time, and stops at its end. The default clip plays when the object becomes active where playAutomatically is set.
 //
 // Host API: new AnimationClip { name = "Show", length = 1f, wrapMode = WrapMode.Once }, clip.AddEvent(new AnimationEvent
 // { time = 0.5f, functionName = "OnShown" }), clip.SetCurve("Child", typeof(Transform), "localPosition.x",
@@ -10,8 +10,7 @@ namespace UnityEngine
     public enum WrapMode
     {
         Default = 0,
-        Once = 1,
-        Loop = 2
+        Once = 1
     }
 
     public sealed class AnimationEvent
@@ -203,21 +202,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (var state in states.Values)
-                {
-                    if (state.playing)
-                    {
-                        return true;
-                    }
-                }
-                return false;
-            }
-        }
-
         public bool Play()
         {
             return defaultClip != null && Play(defaultClip.name);
@@ -296,7 +280,6 @@ namespace UnityEngine
                 state.fresh = false;
                 var to = state.time + deltaTime * state.speed;
                 var length = state.length;
-                var loop = state.clip != null && state.clip.wrapMode == WrapMode.Loop && length > 0f;
                 state.time = to;
                 if (state.clip != null)
                 {
@@ -308,16 +291,8 @@ namespace UnityEngine
                 }
                 if (to >= length)
                 {
-                    if (loop)
-                    {
-                        state.time = to - length * (float)System.Math.Floor(to / length);
-                        FireEvents(state, id, -1f, state.time);
-                    }
-                    else
-                    {
-                        state.playing = false;
-                        state.time = 0f;
-                    }
+                    state.playing = false;
+                    state.time = 0f;
                 }
             }
         }
