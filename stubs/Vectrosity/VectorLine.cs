@@ -1,4 +1,4 @@
-// Stand-in for Vectrosity's VectorLine, LineType and Joins (namespace Vectrosity): a line of 3D points that keeps what the scripts set (points3, active, layer); nothing is drawn.
+// Stand-in for Vectrosity's VectorLine, LineType and Joins (namespace Vectrosity): a line of 3D points that keeps active and layer as the scripts set them; nothing is drawn.
 using UnityEngine;
 
 namespace Vectrosity
@@ -20,14 +20,8 @@ namespace Vectrosity
     {
         public VectorLine(string name, Vector3[] points, Material material, float width, LineType lineType, Joins joins)
         {
-            this.name = name;
-            points3 = points;
             active = true;
         }
-
-        public string name { get; private set; }
-
-        public Vector3[] points3 { get; private set; }
 
         public bool active { get; set; }
 
@@ -35,7 +29,6 @@ namespace Vectrosity
 
         public void Resize(Vector3[] newPoints)
         {
-            points3 = newPoints;
         }
 
         public void Draw3D()
