@@ -79,9 +79,6 @@ namespace HutongGames.PlayMaker
         private int busy;
         private bool started;
 
-        /// <summary>The object that owns the machine (the PlayMakerFSM's GameObject).</summary>
-        public GameObject GameObject { get; set; }
-
         public string StartState { get; set; }
 
         internal FsmState ActiveState { get; private set; }
@@ -320,9 +317,6 @@ namespace HutongGames.PlayMaker
     {
         public ActionCategoryAttribute(string category)
         {
-            Category = category;
         }
-
-        public string Category { get; private set; }
     }
 }

@@ -13,7 +13,7 @@ public class PlayMakerFSM : MonoBehaviour
         {
             if (fsm == null)
             {
-                fsm = new Fsm { GameObject = gameObject };
+                fsm = new Fsm();
             }
             return fsm;
         }
