@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UITweener and its TweenPosition, TweenScale, TweenColor and TweenRotation: a behaviour that moves a value from 'from' to 'to' over 'duration' seconds in its Update (scaled time unless ignoreTimeScale, which is the default), eased by 'method', once / looping / ping-ponging by 'style'; a Once tween that reaches its end disables itself and then runs onFinished.
+// Stand-in for NGUI's UITweener and its TweenPosition, TweenScale, TweenColor and TweenRotation: a behaviour that moves a value from 'from' to 'to' over 'duration' seconds in its Update (scaled time unless ignoreTimeScale, which is the default), eased by 'method', once or ping-ponging by 'style'; a Once tween that reaches its end disables itself and then runs onFinished.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,7 +15,6 @@ public abstract class UITweener : MonoBehaviour
     public enum Style
     {
         Once,
-        Loop,
         PingPong
     }
 
@@ -42,14 +41,7 @@ public abstract class UITweener : MonoBehaviour
         var delta = ignoreTimeScale ? Engine.unscaledDeltaTime : Time.deltaTime;
         amountPerDelta = AmountPerDelta;
         factor += amountPerDelta * delta;
-        if (style == Style.Loop)
-        {
-            if (factor > 1f)
-            {
-                factor -= (float)System.Math.Floor(factor);
-            }
-        }
-        else if (style == Style.PingPong)
+        if (style == Style.PingPong)
         {
             if (factor > 1f)
             {
@@ -140,15 +132,10 @@ public class TweenPosition : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    public Transform cachedTransform
-    {
-        get { return transform; }
-    }
-
     public Vector3 value
     {
-        get { return cachedTransform.localPosition; }
-        set { cachedTransform.localPosition = value; }
+        get { return transform.localPosition; }
+        set { transform.localPosition = value; }
     }
 
     protected override void OnUpdate(float factor, bool isFinished)
@@ -240,15 +227,10 @@ public class TweenRotation : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    public Transform cachedTransform
-    {
-        get { return transform; }
-    }
-
     public Quaternion value
     {
-        get { return cachedTransform.localRotation; }
-        set { cachedTransform.localRotation = value; }
+        get { return transform.localRotation; }
+        set { transform.localRotation = value; }
     }
 
     protected override void OnUpdate(float factor, bool isFinished)
