@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIButton, UIToggle, UIInput and UISlider: a click is the OnClick message NGUI sends to the clicked object (a host sends it with SendMessage("OnClick")); UIButton runs onClick when isEnabled, UIToggle flips its value (one on per group) and runs onChange.
+// Stand-in for NGUI's UIButton, UIToggle, UIInput and UISlider: a click is the OnClick message NGUI sends to the clicked object (a host sends it with SendMessage("OnClick")); UIButton runs onClick when isEnabled, UIToggle flips its value and runs onChange.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -30,8 +30,6 @@ public class UIButton : MonoBehaviour
 
 public class UIToggle : MonoBehaviour
 {
-    /// <summary>Toggles of one group (not 0) are radio buttons: one is on at a time.</summary>
-    public int group;
     public bool startsActive;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -68,10 +66,6 @@ public class UIToggle : MonoBehaviour
         {
             return;
         }
-        if (group != 0 && value)
-        {
-            return;
-        }
         value = !value;
     }
 
@@ -80,19 +74,6 @@ public class UIToggle : MonoBehaviour
         if (isActive == state)
         {
             return;
-        }
-        if (state && group != 0)
-        {
-            foreach (var go in Engine.LiveObjects())
-            {
-                foreach (var other in go.GetComponents<UIToggle>())
-                {
-                    if (other != this && other.group == group && other.started && other.isActive)
-                    {
-                        other.Set(false);
-                    }
-                }
-            }
         }
         isActive = state;
         EventDelegate.Execute(onChange);
