@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Component and UnityEngine.Behaviour (Unity 4): the part of a GameObject; gameObject, transform, GetComponent..., SendMessage, Unity 4's animation/particleSystem shortcuts, and enabled (OnEnable/OnDisable).
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -58,16 +56,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return owner.GetComponents<T>();
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)

@@ -1,8 +1,4 @@
 // Stand-in for UnityEngine.Object (Unity 4): name, Instantiate (clones a GameObject hierarchy, serialized fields copied and references inside it remapped), Destroy (at the end of the frame), DontDestroyOnLoad, and Unity's "destroyed object == null" semantics.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -18,11 +14,6 @@ namespace UnityEngine
         {
             get { return objectName; }
             set { objectName = value; }
-        }
-
-        public static implicit operator bool(Object obj)
-        {
-            return !IsNull(obj);
         }
 
         public static bool operator ==(Object a, Object b)
@@ -68,11 +59,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             return Engine.Clone(original, null, null);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Engine.Clone(original, null, null);
         }
 
         /// <summary>Engine.LoadLevel keeps the object (its root and what is under it).</summary>
