@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour Owner;
         internal IEnumerator Routine;
-        internal string MethodName;
         internal bool Done;
         internal bool Stopped;
         internal object Waiting;

@@ -402,15 +402,15 @@ namespace UnityEngine
             object result;
             if (Call(mb, "Start", null, out result) && result is IEnumerator)
             {
-                StartCoroutine(mb, (IEnumerator)result, "Start");
+                StartCoroutine(mb, (IEnumerator)result);
             }
         }
 
         // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { Owner = owner, Routine = routine, MethodName = methodName };
+            var co = new Coroutine { Owner = owner, Routine = routine };
             if (routine == null)
             {
                 co.Done = true;
@@ -466,7 +466,7 @@ namespace UnityEngine
                 co.Waiting = y;
                 if (y is IEnumerator)
                 {
-                    y = StartCoroutine(co.Owner, (IEnumerator)y, null);
+                    y = StartCoroutine(co.Owner, (IEnumerator)y);
                     co.Waiting = y;
                 }
                 var child = y as Coroutine;

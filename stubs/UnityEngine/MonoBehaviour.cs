@@ -13,7 +13,7 @@ namespace UnityEngine
         /// <summary>Runs the routine now up to its first yield; the rest runs in Engine's frame loop.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Engine.StartCoroutine(this, routine, null);
+            return Engine.StartCoroutine(this, routine);
         }
 
         public void StopAllCoroutines()
