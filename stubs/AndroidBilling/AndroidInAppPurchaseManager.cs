@@ -10,13 +10,10 @@ using UnityEngine;
 
 public class CEvent
 {
-    public CEvent(string name, object data)
+    public CEvent(object data)
     {
-        this.name = name;
         this.data = data;
     }
-
-    public string name { get; private set; }
 
     public object data { get; private set; }
 }
@@ -35,16 +32,13 @@ public class GooglePurchaseTemplate
 
 public class BillingResult
 {
-    public BillingResult(bool isSuccess, string message, GooglePurchaseTemplate purchase)
+    public BillingResult(bool isSuccess, GooglePurchaseTemplate purchase)
     {
         this.isSuccess = isSuccess;
-        this.message = message;
         this.purchase = purchase;
     }
 
     public bool isSuccess { get; private set; }
-
-    public string message { get; private set; }
 
     public GooglePurchaseTemplate purchase { get; private set; }
 }
@@ -133,14 +127,14 @@ public class AndroidInAppPurchaseManager
     public void loadStore(string base64EncodedPublicKey)
     {
         connected = true;
-        Dispatch("on_billing_setup_finished", new BillingResult(true, "Setup successful (stand-in)", null));
+        Dispatch("on_billing_setup_finished", new BillingResult(true, null));
     }
 
     public void retrieveProducDetails()
     {
         if (!connected)
         {
-            Dispatch("on_retrieve_produc_finished", new BillingResult(false, "Billing not set up", null));
+            Dispatch("on_retrieve_produc_finished", new BillingResult(false, null));
             return;
         }
         var prices = ReadPrices();
@@ -149,22 +143,19 @@ public class AndroidInAppPurchaseManager
             string price;
             inventory.Add(new GoogleProductTemplate { SKU = sku, price = prices.TryGetValue(sku, out price) ? price : string.Empty });
         }
-        Dispatch("on_retrieve_produc_finished", new BillingResult(true, "Products retrieved (stand-in)", null));
+        Dispatch("on_retrieve_produc_finished", new BillingResult(true, null));
     }
 
     /// <summary>Answers "on_product_purchased": unpaid (failure) unless AnswerPaidForTests.</summary>
     public void purchase(string SKU)
     {
         Debug.Log("Billing: purchase " + SKU + (AnswerPaidForTests ? " (paid, test)" : " (unpaid)"));
-        var result = AnswerPaidForTests
-            ? new BillingResult(true, "Purchased (test)", new GooglePurchaseTemplate { SKU = SKU })
-            : new BillingResult(false, "Not paid: no billing service here", new GooglePurchaseTemplate { SKU = SKU });
-        Dispatch("on_product_purchased", result);
+        Dispatch("on_product_purchased", new BillingResult(AnswerPaidForTests, new GooglePurchaseTemplate { SKU = SKU }));
     }
 
     public void consume(string SKU)
     {
-        Dispatch("on_product_consumed", new BillingResult(true, "Consumed (stand-in)", new GooglePurchaseTemplate { SKU = SKU }));
+        Dispatch("on_product_consumed", new BillingResult(true, new GooglePurchaseTemplate { SKU = SKU }));
     }
 
     private void Dispatch(string eventName, BillingResult result)
@@ -174,7 +165,7 @@ public class AndroidInAppPurchaseManager
         {
             return;
         }
-        var e = new CEvent(eventName, result);
+        var e = new CEvent(result);
         foreach (var handler in list.ToArray())
         {
             if (list.Contains(handler))
