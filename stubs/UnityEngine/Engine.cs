@@ -289,19 +289,14 @@ namespace UnityEngine
                             mb.engineEnableSent = true;
                             Invoke(mb, "OnEnable", null);
                         }
-                        else if (!mb.enabled && mb.engineEnableSent)
+                        else if (!mb.enabled)
                         {
-                            mb.engineEnableSent = false;
-                            Invoke(mb, "OnDisable", null);
+                            SendDisable(mb);
                         }
                     }
                     else
                     {
-                        if (mb.engineEnableSent)
-                        {
-                            mb.engineEnableSent = false;
-                            Invoke(mb, "OnDisable", null);
-                        }
+                        SendDisable(mb);
                         StopCoroutines(mb, co => true);
                     }
                 }
@@ -403,6 +398,15 @@ namespace UnityEngine
             if (Call(mb, "Start", null, out result) && result is IEnumerator)
             {
                 StartCoroutine(mb, (IEnumerator)result);
+            }
+        }
+
+        private static void SendDisable(MonoBehaviour mb)
+        {
+            if (mb.engineEnableSent)
+            {
+                mb.engineEnableSent = false;
+                Invoke(mb, "OnDisable", null);
             }
         }
 
@@ -617,11 +621,7 @@ namespace UnityEngine
             if (mb != null)
             {
                 StopCoroutines(mb, co => true);
-                if (mb.engineEnableSent)
-                {
-                    mb.engineEnableSent = false;
-                    Invoke(mb, "OnDisable", null);
-                }
+                SendDisable(mb);
                 if (mb.engineAwoken)
                 {
                     Invoke(mb, "OnDestroy", null);
