@@ -637,22 +637,13 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original)
         {
             if (Object.IsNull(original))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            var go = original as GameObject;
-            var component = original as Component;
-            if (go == null && component == null)
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopySerialized(original, copy, original.GetType(), typeof(Object), new Dictionary<object, object>());
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-            var source = go ?? component.gameObject;
+            var source = (GameObject)original;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             BeginBuild();
             GameObject clone;
@@ -669,21 +660,13 @@ namespace UnityEngine
                     }
                 }
                 clone.name = source.name + "(Clone)";
-                if (position.HasValue)
-                {
-                    clone.transform.position = position.Value;
-                }
-                if (rotation.HasValue)
-                {
-                    clone.transform.rotation = rotation.Value;
-                }
             }
             finally
             {
                 buildDepth--;
             }
             Refresh(clone);
-            return (Object)map[original];
+            return clone;
         }
 
         private static GameObject CloneTree(GameObject source, Dictionary<object, object> map)

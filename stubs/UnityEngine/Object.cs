@@ -58,7 +58,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return Engine.Clone(original, null, null);
+            return Engine.Clone(original);
         }
 
         /// <summary>Engine.LoadLevel keeps the object (its root and what is under it).</summary>
