@@ -17,7 +17,7 @@
 //   Engine.LoadLevel(level, build)  destroys the scene's objects (not DontDestroyOnLoad ones), runs build inside
 //                                BeginBuild/EndBuild, then sends OnLevelWasLoaded(level) to all active behaviours.
 //   Engine.Reset()               destroys everything (OnDestroy sent), clears time, registrations, PlayerPrefs cache,
-//                                Master Audio and billing state, Debug messages (for tests).
+//                                Master Audio and billing state (for tests).
 using System;
 using System.Collections;
 using System.Collections.Generic;
