@@ -18,10 +18,5 @@ namespace Assets.Scripts.Controllers.AssetBundles
 		{
 			return Name + BUNDLE_EXTENSION;
 		}
-
-		public override string ToString ()
-		{
-			return string.Format ("{0} v{1} ({2})", Name, Version, string.Join (";", IncludeAssets ?? new string[0]));
-		}
 	}
 }
