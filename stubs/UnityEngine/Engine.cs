@@ -17,7 +17,7 @@
 //   Engine.LoadLevel(level, build)  destroys the scene's objects (not DontDestroyOnLoad ones), runs build inside
 //                                BeginBuild/EndBuild, then sends OnLevelWasLoaded(level) to all active behaviours.
 //   Engine.Reset()               destroys everything (OnDestroy sent), clears time, registrations, PlayerPrefs cache,
-//                                Master Audio and billing state, Debug messages (for tests).
+//                                Master Audio and billing state (for tests).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -208,7 +208,6 @@ namespace UnityEngine
             QualitySettings.ResetLevel();
             global::MasterAudio.ResetState();
             global::AndroidInAppPurchaseManager.ResetState();
-            Debug.Clear();
         }
 
         // ---- objects and messages ----
@@ -290,19 +289,14 @@ namespace UnityEngine
                             mb.engineEnableSent = true;
                             Invoke(mb, "OnEnable", null);
                         }
-                        else if (!mb.enabled && mb.engineEnableSent)
+                        else if (!mb.enabled)
                         {
-                            mb.engineEnableSent = false;
-                            Invoke(mb, "OnDisable", null);
+                            SendDisable(mb);
                         }
                     }
                     else
                     {
-                        if (mb.engineEnableSent)
-                        {
-                            mb.engineEnableSent = false;
-                            Invoke(mb, "OnDisable", null);
-                        }
+                        SendDisable(mb);
                         StopCoroutines(mb, co => true);
                     }
                 }
@@ -403,15 +397,24 @@ namespace UnityEngine
             object result;
             if (Call(mb, "Start", null, out result) && result is IEnumerator)
             {
-                StartCoroutine(mb, (IEnumerator)result, "Start");
+                StartCoroutine(mb, (IEnumerator)result);
+            }
+        }
+
+        private static void SendDisable(MonoBehaviour mb)
+        {
+            if (mb.engineEnableSent)
+            {
+                mb.engineEnableSent = false;
+                Invoke(mb, "OnDisable", null);
             }
         }
 
         // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { Owner = owner, Routine = routine, MethodName = methodName };
+            var co = new Coroutine { Owner = owner, Routine = routine };
             if (routine == null)
             {
                 co.Done = true;
@@ -467,7 +470,7 @@ namespace UnityEngine
                 co.Waiting = y;
                 if (y is IEnumerator)
                 {
-                    y = StartCoroutine(co.Owner, (IEnumerator)y, null);
+                    y = StartCoroutine(co.Owner, (IEnumerator)y);
                     co.Waiting = y;
                 }
                 var child = y as Coroutine;
@@ -618,11 +621,7 @@ namespace UnityEngine
             if (mb != null)
             {
                 StopCoroutines(mb, co => true);
-                if (mb.engineEnableSent)
-                {
-                    mb.engineEnableSent = false;
-                    Invoke(mb, "OnDisable", null);
-                }
+                SendDisable(mb);
                 if (mb.engineAwoken)
                 {
                     Invoke(mb, "OnDestroy", null);
@@ -638,22 +637,13 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original)
         {
             if (Object.IsNull(original))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            var go = original as GameObject;
-            var component = original as Component;
-            if (go == null && component == null)
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopySerialized(original, copy, original.GetType(), typeof(Object), new Dictionary<object, object>());
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-            var source = go ?? component.gameObject;
+            var source = (GameObject)original;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             BeginBuild();
             GameObject clone;
@@ -670,21 +660,13 @@ namespace UnityEngine
                     }
                 }
                 clone.name = source.name + "(Clone)";
-                if (position.HasValue)
-                {
-                    clone.transform.position = position.Value;
-                }
-                if (rotation.HasValue)
-                {
-                    clone.transform.rotation = rotation.Value;
-                }
             }
             finally
             {
                 buildDepth--;
             }
             Refresh(clone);
-            return (Object)map[original];
+            return clone;
         }
 
         private static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
