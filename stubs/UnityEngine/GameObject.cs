@@ -113,17 +113,10 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            CollectComponents(this, list, false);
-            return list.ToArray();
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
-            CollectComponents(this, list, true);
+            CollectComponents(this, list);
             if (!includeInactive)
             {
                 list.RemoveAll(c => !((Component)(object)c).gameObject.activeInHierarchy);
@@ -131,7 +124,7 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        private static void CollectComponents<T>(GameObject go, List<T> list, bool children)
+        private static void CollectComponents<T>(GameObject go, List<T> list)
         {
             foreach (var c in go.components)
             {
@@ -140,12 +133,9 @@ namespace UnityEngine
                     list.Add((T)(object)c);
                 }
             }
-            if (children)
+            foreach (var child in go.transform.children)
             {
-                foreach (var child in go.transform.children)
-                {
-                    CollectComponents(child.gameObject, list, true);
-                }
+                CollectComponents(child.gameObject, list);
             }
         }
 

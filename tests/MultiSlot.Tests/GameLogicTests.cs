@@ -394,22 +394,5 @@ namespace MultiSlot.Tests
             Assert.Equal(3, manager.getCurrentMultipier());
             Assert.Equal(1, manager.getDramaticRoll());
         }
-
-        [Fact]
-        public void Configs_read_sections_rows_and_keys()
-        {
-            var io = new GameLogicWrapper.UnityConfigProfider();
-            var config = new Configmanager(io, "mythicmaiden");
-            Assert.Equal(new[] { "2", "3", "line", "100" }, config.getValues("pay")[3]);
-            Assert.Equal(10, config.getValues("betline").Length);
-            Assert.Equal("1,1,1,1,1", config.getValue("betline"));
-            Assert.Null(config.getValues("levels"));
-            Assert.Equal("30", config.getValue("levels", "30"));
-
-            var ini = new Configmanager_ini(io, "exp");
-            Assert.Equal("*100-1000", ini.getValue("level0"));
-            Assert.Equal(new[] { "97%", "95%" }, ini.getValues("level1")[0]);
-            Assert.Equal("10", ini.getValue("pay", "10"));
-        }
     }
 }

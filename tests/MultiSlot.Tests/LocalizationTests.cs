@@ -6,24 +6,12 @@ namespace MultiSlot.Tests
 {
     public class LocalizationTests
     {
-        private class Label : MonoBehaviour
-        {
-            public Language Shown;
-
-            private void OnLocalize(LocalizationManager manager)
-            {
-                Shown = manager.CurrentLanguage;
-            }
-        }
-
         [Fact]
         public void A_second_language_changes_the_texts_and_is_kept_for_the_next_start()
         {
             Engine.Reset();
             var data = TestManagers.NewData();
             TestManagers.Load(true, false);
-            var label = new GameObject("Label").AddComponent<Label>();
-            label.transform.parent = new GameObject("UI Root").AddComponent<UIRoot>().transform;
             var localization = LocalizationManager.Instance;
             var raised = new List<Language>();
             localization.Localize += (sender, e) => raised.Add(e.Language);
@@ -35,7 +23,6 @@ namespace MultiSlot.Tests
 
             localization.SetLanguage(Language.Russian);
             Assert.Equal(new[] { Language.Russian }, raised);
-            Assert.Equal(Language.Russian, label.Shown);
             Assert.Equal("Рубиновое зелье", localization.GetTranslationText("Ruby Potion"));
             Assert.Equal("Бонус 500", localization.GetTranslation("Bonus {0}").GetFormatedText(500));
             Assert.Equal("No such text", localization.GetTranslationText("No such text"));

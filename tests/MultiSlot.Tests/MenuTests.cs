@@ -85,6 +85,10 @@ namespace MultiSlot.Tests
         public void A_good_rating_asks_to_rate_us_and_the_next_level_up_still_waits_for_its_popup()
         {
             var player = LevelUp(TestScene.Start(Maiden), 599);
+            Assert.Equal("3", player.Label("NewLevel"));
+            Assert.Equal("3", player.Label("Level"));
+            Assert.False(player.IsOnScreen("LevelPopup"));
+            Assert.True(player.IsOnScreen("RatePopup"));
             player.Do("good");
             Engine.Run(1f);
             Assert.True(player.IsOnScreen("RateUsPopup"));

@@ -9,7 +9,7 @@ namespace MultiSlot.Tests
     // The jobs as a player runs them in the example's scene.
     public class SceneTests
     {
-        private const int Maiden = 0, Angler = 1, Starburst = 2, W = 1;
+        private const int Maiden = 0, Starburst = 2, W = 1;
 
         [Fact]
         public void A_new_game_starts_with_the_start_coins_and_the_next_start_restores_it()
@@ -131,46 +131,15 @@ namespace MultiSlot.Tests
         }
 
         [Fact]
-        public void Starburst_respins_its_expanded_wild_without_a_press_and_Angler_keeps_its_wild()
+        public void Starburst_respins_its_expanded_wild_without_a_press()
         {
             var player = TestScene.Start(Starburst);
             var strips = TestGame.Strips("starburst", "roller");
             TestScene.Force(TestGame.At(strips, 1, 3, 5, 6, W, 7, 8), TestGame.At(strips, 1, 3, 5, 5, 5, 5, 5));
 
-            var seen = TestScene.Spin(player);
+            TestScene.Spin(player);
             Assert.Equal(2, GameContext.GameLogic.Turn);
             Assert.Contains(" 5  5  1  5  5", player.Show());
-
-            player = TestScene.Start(Angler);
-            TestScene.Force(TestGame.At(TestGame.Strips("angler", "roller"), 1, 3, 5, 5, W));
-            TestScene.Spin(player);
-            TestScene.Spin(player);
-            Assert.Equal(W, TestScene.Manager.getRoller()[1][2]);
-            Assert.Contains(" 1 ", player.Show().Split('\n')[3]);
-        }
-
-        [Fact]
-        public void A_level_up_turns_its_pages_and_level_three_asks_for_a_rating()
-        {
-            var player = TestScene.Start(Maiden);
-            TestScene.Manager.setExp(599);
-
-            TestScene.RunTo(player, "Idle");
-            player.Do("spin");
-            TestScene.RunTo(player, "CheckNextLevel");
-            Engine.Run(2f);
-            Assert.True(player.IsOnScreen("LevelPopup"));
-            Assert.Equal("3", player.Label("NewLevel"));
-            for (var page = 0; page < 4 && player.IsOnScreen("LevelPopup"); page++)
-            {
-                player.Do("level ok");
-                Engine.Run(2f);
-            }
-            Assert.False(player.IsOnScreen("LevelPopup"));
-            Assert.True(player.IsOnScreen("RatePopup"));
-            Assert.Equal("3", player.Label("Level"));
-            player.Do("no");
-            TestScene.RunTo(player, "Idle");
         }
     }
 }

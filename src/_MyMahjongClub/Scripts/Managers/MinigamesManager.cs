@@ -62,14 +62,6 @@ public class MinigamesManager : MonoBehaviour
             currentGame = null;
             currentGameObject = null;
         }
-        else
-        {
-            var component = game as Component;
-            if (component != null)
-            {
-                Destroy(component.gameObject);
-            }
-        }
     }
 
     #endregion
