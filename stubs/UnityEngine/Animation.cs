@@ -1,18 +1,12 @@
-// Stand-in for UnityEngine.Animation, AnimationState, AnimationClip, AnimationCurve, AnimationEvent and WrapMode (Unity 4 legacy animation): clips are timers with a length, events and position curves; a playing clip advances with scaled time * speed in Engine's frame loop, sends each event's function as a message to its GameObject at the event's time, and stops at its end. The default clip plays when the object becomes active where playAutomatically is set.
+// Stand-in for UnityEngine.Animation, AnimationState, AnimationClip, AnimationCurve, AnimationEvent (Unity 4 legacy animation): clips are timers with a length, events and position curves; a playing clip advances with scaled time * speed in Engine's frame loop, sends each event's function as a message to its GameObject at the event's time, and stops at its end. The default clip plays when the object becomes active where playAutomatically is set.
 //
-// Host API: new AnimationClip { name = "Show", length = 1f, wrapMode = WrapMode.Once }, clip.AddEvent(new AnimationEvent
+// Host API: new AnimationClip { name = "Show", length = 1f }, clip.AddEvent(new AnimationEvent
 // { time = 0.5f, functionName = "OnShown" }), clip.SetCurve("Child", typeof(Transform), "localPosition.x",
 // AnimationCurve.Linear(0, -100, 1, 0)), animation.AddClip(clip, "Show"), animation.clip = clip (the default clip).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode
-    {
-        Default = 0,
-        Once = 1
-    }
-
     public sealed class AnimationEvent
     {
         public float time;
@@ -26,8 +20,6 @@ namespace UnityEngine
 
         [SerializeField]
         private List<AnimationEvent> eventList = new List<AnimationEvent>();
-
-        public WrapMode wrapMode;
 
         /// <summary>Seconds (settable here, as the clip's data would give it).</summary>
         public float length
