@@ -12,7 +12,7 @@ namespace MultiSlot.Example
             var bundle = new AssetBundle();
             bundle.AddAsset("DoublerGame", DoublerGamePrefab());
             bundle.AddAsset("GameBox", GameBoxPrefab());
-            AssetBundle.Register(Application.streamingAssetsPath + "/minigames.unity3d", bundle);
+            AssetBundle.Register("minigames.unity3d", bundle);
         }
 
         private GameObject DoublerGamePrefab()

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AssetBundle (Unity 4): a set of named assets (names compared ignoring case); built by the host (new AssetBundle(), AddAsset, Register under a URL or path), or read from a folder or from a bundle file's bytes (a zip archive), their files by path without extension as TextAssets. WWW.assetBundle gives a new bundle at each load: of the one registered under the URL or path, else of the folder at the path, else of the bytes read or downloaded (null when they are no archive).
+// Stand-in for UnityEngine.AssetBundle (Unity 4): a set of named assets (names compared ignoring case); built by the host (new AssetBundle(), AddAsset, Register under its bundle path), or read from a folder or from a bundle file's bytes (a zip archive), their files by path without extension as TextAssets. WWW.assetBundle gives a new bundle at each load: of the one registered under a bundle path that the URL or local path ends in (wherever the file is fetched from or kept), else of the folder at the path, else of the bytes read or downloaded (null when they are no archive).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,10 +25,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Host API: WWW(url).assetBundle loads this bundle (url compared as given, and as a local path).</summary>
-        public static void Register(string url, AssetBundle bundle)
+        /// <summary>Host API: WWW(url).assetBundle loads this bundle at every URL or local path that is or ends in bundlePath (as "minigames.unity3d").</summary>
+        public static void Register(string bundlePath, AssetBundle bundle)
         {
-            registered[Key(url)] = bundle;
+            registered[Key(bundlePath)] = bundle;
         }
 
         internal static void ClearRegistrations()
@@ -38,15 +38,17 @@ namespace UnityEngine
 
         internal static AssetBundle Find(string url, string localPath, byte[] bytes)
         {
-            AssetBundle bundle;
-            if (registered.TryGetValue(Key(url), out bundle) || (localPath != null && registered.TryGetValue(Key(localPath), out bundle)))
+            foreach (var bundle in registered)
             {
-                var loaded = new AssetBundle { name = bundle.name };
-                foreach (var pair in bundle.assets)
+                if (EndsIn(url, bundle.Key) || EndsIn(localPath, bundle.Key))
                 {
-                    loaded.assets[pair.Key] = pair.Value;
+                    var loaded = new AssetBundle { name = bundle.Value.name };
+                    foreach (var pair in bundle.Value.assets)
+                    {
+                        loaded.assets[pair.Key] = pair.Value;
+                    }
+                    return loaded;
                 }
-                return loaded;
             }
             if (localPath != null && Directory.Exists(localPath))
             {
@@ -83,6 +85,12 @@ namespace UnityEngine
         private static string Key(string url)
         {
             return (url ?? string.Empty).Replace('\\', '/');
+        }
+
+        private static bool EndsIn(string path, string bundlePath)
+        {
+            path = Key(path);
+            return path == bundlePath || path.EndsWith("/" + bundlePath, StringComparison.Ordinal);
         }
 
         private void AddFile(string path, byte[] bytes)

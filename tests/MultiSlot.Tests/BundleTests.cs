@@ -49,7 +49,7 @@ namespace MultiSlot.Tests
         private readonly List<string> requests = new List<string>();
         private readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>
         {
-            { "/minigames.unity3d", Zip("Doubler.txt", "network doubler") },
+            { "/minigames.unity3d", Shipped("minigames.unity3d") },
             { "/gameskins.unity3d", Zip("Classic/Reel.txt", "network reel") },
             { "/English/prefabs.unity3d", Zip("Title.txt", "network title") },
             { "/Russian/prefabs.unity3d", Zip("Title.txt", "сетевой заголовок") }
@@ -101,6 +101,13 @@ namespace MultiSlot.Tests
             return stream.ToArray();
         }
 
+        private static byte[] Shipped(string bundlePath)
+        {
+            var stream = new MemoryStream();
+            ZipFile.CreateFromDirectory(Path.Combine(Resources.Root, "..", "StreamingAssets", bundlePath), stream);
+            return stream.ToArray();
+        }
+
         private bool StartLevel()
         {
             var config = Resources.Load<TextAsset>("Configuration/AssetBundlesConfig").text;
@@ -128,25 +135,30 @@ namespace MultiSlot.Tests
         {
             var bundle = new AssetBundle();
             bundle.AddAsset(asset, prefab);
-            AssetBundle.Register(Path.Combine(Application.streamingAssetsPath, path), bundle);
+            AssetBundle.Register(path, bundle);
         }
 
         [Fact]
         public void Network_bundles_are_saved_with_their_version_and_load_locally_on_the_next_start()
         {
+            var doubler = Prefab("Doubler");
+            Bundle("minigames.unity3d", "Doubler", doubler);
             Assert.True(StartLevel());
             Assert.Equal(new[] { "/minigames.unity3d", "/gameskins.unity3d", "/English/prefabs.unity3d" }, requests);
             var resources = ResourcesManager.Instance;
             Assert.True(resources.IsAssetBundleLoaded("prefabs"));
             Assert.Equal("network reel", Text("GameSkins/Classic/Reel"));
             Assert.True(File.Exists(Path.Combine(data, "English", "prefabs.unity3d")));
+            Assert.Same(doubler, resources.LoadMinigame("Minigames/Doubler"));
 
             Engine.Reset();
             Application.persistentDataPath = data;
+            doubler = Prefab("Doubler");
+            Bundle("minigames.unity3d", "Doubler", doubler);
             Assert.True(StartLevel());
             Assert.Equal(3, requests.Count);
             Assert.False(resources.IsAssetBundleNeedToBeLoaded("minigames", LoadBundleMode.Network));
-            Assert.Equal("network doubler", Text("Minigames/Doubler"));
+            Assert.Same(doubler, ResourcesManager.Instance.LoadMinigame("Minigames/Doubler"));
             Assert.Equal("network title", Text("Prefabs/Title"));
 
             LocalizationManager.Instance.SetLanguage(Language.Russian);
