@@ -30,5 +30,20 @@ namespace MultiSlot.Tests
             Assert.Contains("\nTo: app-mail@mailer.example\n", mail);
             Assert.Contains("\n\nSupport Mail - player@example.com Message - " + comment, mail);
         }
+
+        [Fact]
+        public void A_mail_the_server_refuses_is_logged_and_the_game_goes_on()
+        {
+            EMail.SmtpHost = "localhost";
+            EMail.SmtpPort = 1;
+
+            EMail.Send("log", "player@example.com", "Log");
+
+            for (var waited = 0; !Logger.GetText().Contains("Failed to send mail") && waited < 30000; waited += 100)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Contains("Failed to send mail", Logger.GetText());
+        }
     }
 }

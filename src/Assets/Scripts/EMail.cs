@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using System.Net.Mail;
 using System.Threading;
@@ -23,24 +24,33 @@ public class EMail
     {
         ThreadPool.QueueUserWorkItem(methodInfo =>
         {
-            var fromAddress = new MailAddress("app-mail@mailer.example");
-
-            var msg = new MailMessage {From = fromAddress};
-
-            msg.To.Add(toMail);
-            msg.Subject = subject;
-            msg.Body = message;
-
-            var smtp = new SmtpClient(SmtpHost)
+            try
             {
-                Port = SmtpPort,
-                Credentials = new NetworkCredential(
-                    "app-mail@mailer.example",
-                    "SMTP_PASSWORD"),
-                EnableSsl = true
-            };
+                var fromAddress = new MailAddress("app-mail@mailer.example");
 
-            smtp.Send(msg);
+                using (var msg = new MailMessage {From = fromAddress})
+                {
+                    msg.To.Add(toMail);
+                    msg.Subject = subject;
+                    msg.Body = message;
+
+                    using (var smtp = new SmtpClient(SmtpHost)
+                    {
+                        Port = SmtpPort,
+                        Credentials = new NetworkCredential(
+                            "app-mail@mailer.example",
+                            "SMTP_PASSWORD"),
+                        EnableSsl = true
+                    })
+                    {
+                        smtp.Send(msg);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Logger.LogError("Failed to send mail: " + e.Message);
+            }
         });
     }
 }
