@@ -36,9 +36,10 @@ namespace MultiSlot.Example
             {
                 return "";
             }
-            if (words[0] == "wait" && words.Length == 2)
+            float seconds;
+            if (words[0] == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out seconds))
             {
-                Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                Engine.Run(seconds);
                 return "";
             }
             if (command == "show")
