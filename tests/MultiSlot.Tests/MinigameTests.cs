@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using GameLogic;
 using UnityEngine;
 using Xunit;
@@ -67,6 +68,23 @@ namespace MultiSlot.Tests
 
             var level = TestScene.Manager.getBetLevel();
             Assert.Contains(TestScene.Coins(player) - coins, new[] { 50 * level, 100 * level, 200 * level });
+        }
+
+        [Fact]
+        public void A_finish_popup_without_an_animation_hides_on_its_button()
+        {
+            Engine.Reset();
+            var popup = new GameObject("MinigameFinish").AddComponent<PopupWithButton>();
+            var view = new GameObject("MinigameFinishView");
+            typeof(AnimatedWinPopup).GetField("view", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(popup, view);
+            var hided = false;
+            popup.Hided += () => hided = true;
+
+            popup.Show(100);
+            popup.ButtonClick();
+            Engine.Run(1f);
+            Assert.False(view.activeSelf);
+            Assert.True(hided);
         }
     }
 }

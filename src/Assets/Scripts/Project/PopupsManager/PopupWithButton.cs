@@ -48,9 +48,13 @@ public class PopupWithButton : AnimatedWinPopup
 
     protected IEnumerator HideCoroutine()
     {
-        var time = animator[hideAnimationClipName].length;
+        var time = 0f;
+        if (animator != null)
+        {
+            time = animator[hideAnimationClipName].length;
 
-        animator.Play(hideAnimationClipName);
+            animator.Play(hideAnimationClipName);
+        }
 
         MasterAudio.FadeOutAllOfSound(soundKey, time);
 

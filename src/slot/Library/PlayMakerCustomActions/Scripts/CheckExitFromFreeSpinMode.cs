@@ -18,6 +18,10 @@ public class CheckExitFromFreeSpinMode:GameStateFsmAction
 			);
 		    action.Execute();
 		}
+		else
+		{
+			FinishState();
+		}
     }
 
     private class ShowFinishFreeSpinPopupAction : ExecutingAction
@@ -39,6 +43,7 @@ public class CheckExitFromFreeSpinMode:GameStateFsmAction
 
         private void Popup_Hided(object sender, WinPopup.HideWinPopupArgs hideWinPopupArgs)
         {
+            popup.HideWinPopup -= Popup_Hided;
             InvokeNextActions();
         }
     }
