@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW (Unity 4): file:// addresses and plain paths are read from disk, http(s) ones are fetched with HttpClient (failures set error), assetBundle made of what was read (see AssetBundle); the request is complete when the constructor returns (a coroutine yielding it resumes on the next frame).
+// Stand-in for UnityEngine.WWW (Unity 4): file:// addresses are read from disk (a plain path, with no scheme, is malformed), http(s) ones are fetched with HttpClient (failures set error), assetBundle made of what was read (see AssetBundle); the request is complete when the constructor returns (a coroutine yielding it resumes on the next frame).
 using System;
 using System.IO;
 using System.Net.Http;
@@ -30,9 +30,9 @@ namespace UnityEngine
                         }
                     }
                 }
-                else
+                else if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
                 {
-                    localPath = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url;
+                    localPath = new Uri(url).LocalPath;
                     if (File.Exists(localPath))
                     {
                         data = File.ReadAllBytes(localPath);
@@ -41,6 +41,10 @@ namespace UnityEngine
                     {
                         error = "Couldn't open file " + localPath;
                     }
+                }
+                else
+                {
+                    error = "<url> malformed";
                 }
             }
             catch (Exception e)

@@ -212,13 +212,28 @@ namespace MultiSlot.Tests
         }
 
         [Fact]
-        public void A_bundle_may_hold_several_folders()
+        public void A_failed_download_is_tried_again_at_the_next_load()
         {
-            var skins = new AssetBundleData { Name = "gameskins", IncludeAssets = new[] { "GameSkins", "Backgrounds" } };
-            var map = new AssetBundlesMap(new AssetBundlesConfigData { AssetBundles = new[] { skins }, LocalizationAssetBundles = new LocalizationAssetBundleData[0] });
+            var minigames = files["/minigames.unity3d"];
+            files.Remove("/minigames.unity3d");
+            Assert.False(StartLevel());
+
+            files["/minigames.unity3d"] = minigames;
+            Assert.True(StartLevel());
+            Assert.True(ResourcesManager.Instance.IsAssetBundleLoaded("minigames"));
+        }
+
+        [Fact]
+        public void A_bundle_may_hold_several_folders_and_single_assets()
+        {
+            var skins = new AssetBundleData { Name = "gameskins", IncludeAssets = new[] { "GameSkins", "Backgrounds", "Minigames/Doubler.prefab" } };
+            var bonus = new AssetBundleData { Name = "bonus", IncludeAssets = new[] { "Bonus/Doubler.prefab" } };
+            var map = new AssetBundlesMap(new AssetBundlesConfigData { AssetBundles = new[] { skins, bonus }, LocalizationAssetBundles = new LocalizationAssetBundleData[0] });
             string relative;
             Assert.Same(skins, map.FindBundleByPath("Backgrounds/Night", out relative));
             Assert.Equal("night", relative);
+            Assert.Same(bonus, map.FindBundleByPath("Bonus/Doubler", out relative));
+            Assert.Same(skins, map.FindBundleByPath("Minigames/Doubler", out relative));
         }
     }
 }

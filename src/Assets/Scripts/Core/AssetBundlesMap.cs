@@ -92,7 +92,7 @@ namespace Assets.Scripts.Controllers.AssetBundles.Entities
 		private void AddBundleToMap (string path, AssetBundleData assetBundleData)
 		{
 			if (Path.HasExtension(path)) {
-				path = Path.GetFileNameWithoutExtension(path);
+				path = Path.ChangeExtension(path, null);
 			}
 
 			var normilizedPath = NormalizePath (path);

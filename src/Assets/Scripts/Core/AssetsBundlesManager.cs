@@ -171,9 +171,13 @@ public class AssetsBundlesManager : MonoBehaviour
 		Logger.Log ("Start load asset bundle by url " + bundleUrl, "ASSET_BUNDLES");
 		using(var www = new WWW(bundleUrl)) {
 			var bundleName = assetBundleData.Name;
-			yield return www;
+			while (!www.isDone) {
+				OnAssetBundleLoadProgress (new LoadAssetBundleProgressEventArgs (www.progress, bundleName));
+				yield return null;
+			}
 			OnAssetBundleLoadProgress (new LoadAssetBundleProgressEventArgs (www.progress, bundleName));
 			if (www.error != null) {
+				loadingBundles.Remove(bundleName);
 				throw new Exception ("WWW download had an error:" + www.error);
 			}
 
@@ -213,7 +217,7 @@ public class AssetsBundlesManager : MonoBehaviour
 	private string GetAssetBundleLocalUrl (AssetBundleData assetBundle)
 	{
 		var localPath = GetAssetBundleLocalPath (assetBundle);
-		return localPath;
+		return localPath.Contains ("://") ? localPath : "file://" + localPath;
 	}
 
 	private void OnAssetBundleLoadProgress (LoadAssetBundleProgressEventArgs e)
