@@ -22,11 +22,11 @@ namespace MultiSlot.Tests
             }
         }
 
-        private static GameObject Prefab(string name)
+        private static GameObject Prefab<T>(string name) where T : Component
         {
             Engine.BeginBuild();
             var prefab = new GameObject(name);
-            prefab.AddComponent<Item>();
+            prefab.AddComponent<T>();
             Engine.EndBuild();
             Engine.MarkAsPrefab(prefab);
             return prefab;
@@ -37,8 +37,8 @@ namespace MultiSlot.Tests
         {
             Engine.Reset();
             var pool = new Pool<Item>(4);
-            var red = Prefab("red");
-            var blue = Prefab("blue");
+            var red = Prefab<Item>("red");
+            var blue = Prefab<Item>("blue");
 
             var first = pool.GetObject(red);
             var second = pool.GetObject(red);
@@ -56,6 +56,21 @@ namespace MultiSlot.Tests
             var third = pool.GetObject(red);
             Assert.NotSame(second, third);
             Assert.Equal("red", third.name);
+        }
+
+        [Fact]
+        public void A_card_animated_when_freed_animates_again_when_reused()
+        {
+            Engine.Reset();
+            var prefab = Prefab<Card>("card");
+            var pool = new Pool<Card>(1);
+
+            var card = pool.GetObject(prefab);
+            card.Animated = true;
+            card.Free();
+            Assert.Same(card, pool.GetObject(prefab));
+            card.Animated = true;
+            Assert.True(card.GetComponent<TweenScale>().enabled);
         }
     }
 }

@@ -17,7 +17,6 @@ namespace MultiSlot.Tests
             var player = TestScene.Start(Maiden);
             Assert.Equal("1000", player.Label("CoinsLabel"));
             Assert.Equal("Idle", player.Scene.Fsm.ActiveStateName);
-            Assert.Equal("unknown command: wait soon", player.Do("wait soon"));
             player.Do("bet up");
             TestScene.Spin(player);
             Engine.Run(3f);

@@ -216,6 +216,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge> {
 			}
             SendEvent("Failed to load texture", 116L);
         }
+        www.Dispose();
     }
     #endregion
 }

@@ -71,7 +71,10 @@ public class BonusGamePopup : MonoBehaviour
         component.Play(animationName);
         yield return new WaitForSeconds(component[animationName].length);
         component.gameObject.SetActive(false);
-        OnHided();
+        if (component == animation)
+        {
+            OnHided();
+        }
     }
 
     protected virtual void Start()

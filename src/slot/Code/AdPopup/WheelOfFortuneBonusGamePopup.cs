@@ -4,7 +4,7 @@ public class WheelOfFortuneBonusGamePopup : BonusGamePopup
     {
         base.OnCloseButtonClick();
         var spin = GameContext.GameLogic.Turn;
-        SlibBridge.SendEvent(string.Format("Wheel_Ad_Click_{0}", spin), 9);
+        SlibBridge.SendEvent(string.Format("Wheel_Ad_Cancel_{0}", spin), 10);
     }
 
     protected override void OnInstallButtonClick()

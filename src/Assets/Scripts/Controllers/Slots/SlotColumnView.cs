@@ -200,7 +200,7 @@ public class SlotColumnView : MonoBehaviour
 
     protected void QuickRotation()
     {
-        currentState = RotationState.Rotation;
+        currentState = RotationState.QuickRotation;
 
         var target = GetRotationTargetPosition();
         var distance = CachedTransform.localPosition.y - target;

@@ -10,6 +10,7 @@ namespace Dranera.Unity.Actions
         private readonly MonoBehaviour owner;
         private readonly IEnumerator routine;
         private bool terminated;
+        private int run;
 
         #endregion
 
@@ -28,16 +29,16 @@ namespace Dranera.Unity.Actions
         public override void Execute()
         {
             terminated = false;
-            owner.StartCoroutine(Run());
+            owner.StartCoroutine(Run(++run));
         }
 
-        private IEnumerator Run()
+        private IEnumerator Run(int current)
         {
-            while (!terminated && routine.MoveNext())
+            while (current == run && !terminated && routine.MoveNext())
             {
                 yield return routine.Current;
             }
-            if (!terminated) InvokeNextActions();
+            if (current == run && !terminated) InvokeNextActions();
         }
 
         public void Terminate()

@@ -61,6 +61,7 @@ public class Card : MonoBehaviour, IPoolable
 
     public void Free()
     {
+        animated = false;
         StopAnimation();
         gameObject.SetActive(false);
         FreeToUse = true;

@@ -17,6 +17,14 @@ public class DiamondCard : Card
         InitializeLabel();
     }
 
+    protected void OnDestroy()
+    {
+        if (GameContext.GameLogic != null)
+        {
+            GameContext.GameLogic.Bet.LevelChanged -= Bet_LevelChanged;
+        }
+    }
+
     private void Bet_LevelChanged()
     {
         InitializeLabel();
