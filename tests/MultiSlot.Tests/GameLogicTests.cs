@@ -285,6 +285,30 @@ namespace MultiSlot.Tests
             manager.setExp(1400);
             manager.turn();
             Assert.Equal(0.92, manager.getPayout());
+
+            TestGame.New(GameLogicList.glMythicMaiden);
+            TestGame.Config("exp", text => "level0=*100-1000:10\n" + text);
+            manager = TestGame.Restart(GameLogicList.glMythicMaiden);
+            manager.setCoins(100);
+            manager.turn();
+            Assert.Equal(1.2, manager.getPayout());
+        }
+
+        [Fact]
+        public void Line_wins_come_also_of_a_symbol_that_a_reel_lacks()
+        {
+            TestGame.New(GameLogicList.glMythicMaiden);
+            TestGame.Config("mythicmaiden", text => text.Replace("0,4,3,8,4,3,9,5,7,21,9,7,5,9,", "0,4,3,8,4,3,8,5,7,21,8,7,5,8,"));
+            var manager = TestGame.Restart(GameLogicList.glMythicMaiden);
+            manager.setActiveScen(false);
+            manager.setDistributeOnlyOneClass(GameClassWin.cwMedium);
+            int wins = 0;
+            for (int i = 0; i < 20; i++)
+            {
+                manager.turn();
+                if (HasTotal(manager, GameTypeWin.wtBetline)) wins++;
+            }
+            Assert.True(wins > 0);
         }
 
         [Fact]

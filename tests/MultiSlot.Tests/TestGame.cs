@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 using GameLogic;
 using UnityEngine;
 
@@ -37,6 +38,13 @@ namespace MultiSlot.Tests
         public static GameManager Restart(GameLogicList game)
         {
             return new TestGame(game).Manager;
+        }
+
+        // The shipped config as edit changes it, read by the next game started.
+        public static void Config(string name, Func<string, string> edit)
+        {
+            var text = edit(File.ReadAllText(Path.Combine(Resources.Root, "config", name + ".txt")));
+            Resources.Register("config/" + name, new TextAsset(name, Encoding.UTF8.GetBytes(text)));
         }
 
         public static int[][] Strips(string config, string section)

@@ -33,7 +33,7 @@ namespace MultiSlot.Tests
             typeof(Initialize).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             GameContext.GameLogic = null;
             var lines = string.Join("\n", exp.Concat(new[] { "bonusgame.win=0", "bonusgame.nowin=0" }));
-            Resources.Register("config/exp", new TextAsset("exp", Encoding.UTF8.GetBytes(lines + "\n" + File.ReadAllText(Path.Combine(Resources.Root, "config", "exp.txt")))));
+            TestGame.Config("exp", text => lines + "\n" + text);
             return Player.Start(game, cardsOfFate);
         }
 

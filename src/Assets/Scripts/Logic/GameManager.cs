@@ -125,7 +125,7 @@ public class GameManager : IGameAsyncManager {
 		subtotalwin = 0;
 		currentwin = 0 ;
 		currentloss = 0;
-		currentPayout = 1;
+		setPayout(1);
 		must_be_skip_scen = false;
 		must_restore_from_advertise_mode = false;
 	}
@@ -225,7 +225,7 @@ public class GameManager : IGameAsyncManager {
 					int cc = regular_distribute - i +1;
 					double mc = cc*psum;
 					if (mc > mdsum) mc = mdsum;
-					if (mc*distribute[i].avgWin > mdsum) mc = mdsum/distribute[i].avgWin;
+					if (mc*distribute[i].avgWin > md) mc = md/distribute[i].avgWin;
 					setDistribute(distribute[i].type, mc);
 					md -= mc*distribute[i].avgWin;
 					mdsum -= mc;
@@ -738,7 +738,8 @@ private void readConfig(IConfigmanager cm)
 			rec2 = new GameBonusRecord();
 			rec2.type = GameClassBonus.cbCoins;
 			rec2.value = Util.value_with_betlevel(nextlevel_gift_coins_with_maxbetlevel, nextlevel_gift_coins, get_MaxBetlevelOfLevel());
-			rec2.lastValue = addCoins(rec2.value);
+			rec2.lastValue = getCoins();
+			addCoins(rec2.value);
 			rec2.currentValue = getCoins();
 			list_bonus.Add(rec2);
 		}
@@ -1091,7 +1092,9 @@ private void readConfig(IConfigmanager cm)
 	
 	public double getCurrentPartLevel(int currentExp)
 	{
-		return exp.getCurrentPartLevel() ;
+		double partLevel;
+		exp.getLevelAndPart(currentExp, out partLevel);
+		return partLevel;
 	}
 	
 	public double getCurrentPartLevel()

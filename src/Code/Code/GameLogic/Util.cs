@@ -161,7 +161,7 @@ namespace GameLogic
             }
             else
             {
-                is_betlevel = v.Substring(0, 1).Equals("*");
+                is_betlevel = v.StartsWith("*");
                 if (is_betlevel)
                 {
                     value = intval(v.Substring(1));

@@ -481,7 +481,7 @@ namespace GameLogic
             if (win >= min_value && win <= max_value)
                 return true;
             int ncol = is_left ? col - 1 : 0;
-            while (is_left ? (ncol >= max_shift_col) : (ncol <= col - max_shift_col)) {
+            while (is_left ? (ncol >= max_shift_col) : (ncol < col - max_shift_col)) {
                 for (int i = 1; i <= max_shift_col; i++) {
                     backup_col(ncol);
                     shift_col(ncol, i);
@@ -641,6 +641,8 @@ namespace GameLogic
             int ind_size = index_roller[roll][sym] != null ? index_roller[roll][sym].Length : 0;
             int ind_size_wild = use_wild && index_roller[roll][wild] != null ? index_roller[roll][wild].Length : 0;
             int roll_size = ind_size + ind_size_wild;
+            if (roll_size == 0)
+                return getRandomPosOfRoll(roll);
             int rn = (int)Math.Round((double)random.NextDouble() * roll_size) % roll_size;
             if (rn < ind_size)
                 return index_roller[roll][sym][rn];
@@ -680,6 +682,7 @@ namespace GameLogic
                 tmp.min_value = min_value;
                 tmp.max_value = max_value;
                 distribute.Add(tmp);
+                index_distribute[(int)type] = distribute.Count - 1;
             } else {
                 GameClassWinAndValue tmp = distribute[index];
                 tmp.value += value;

@@ -88,15 +88,15 @@ namespace GameLogic
             if (mode == GameLevelScenMode.smSpin) {
                 if (spin_min == 0) spin_min = min_spin;
                 if (spin_max == 0) spin_max = max_spin;
-                startCountSpin = currentSpin = spin_min != spin_max ? (int)(Math.Round(random.NextDouble() * (spin_max - spin_min)) % (spin_max - spin_min) + spin_min) : spin_min;
+                startCountSpin = currentSpin = spin_min != spin_max ? (int)(Math.Round(random.NextDouble() * (spin_max - spin_min + 1)) % (spin_max - spin_min + 1) + spin_min) : spin_min;
             }
         }
 
         public double calcPayOut(int betlevel, int coins)
         {
-            if (mode == GameLevelScenMode.smPayout || mode == GameLevelScenMode.smSpin)
+            if (mode == GameLevelScenMode.smPayout || mode == GameLevelScenMode.smSpin && max_coins == 0)
                 return payout;
-            else if (mode == GameLevelScenMode.smCoins)
+            else if (mode == GameLevelScenMode.smCoins || mode == GameLevelScenMode.smSpin)
                 return calcPayoutCoins(betlevel, coins);
             return payout_min;
         }
@@ -117,10 +117,10 @@ namespace GameLogic
             else {
                 int mid_coins = (max_coins + min_coins) / 2;
                 if (coins > mid_coins) {
-                    payout = 1 - ((1 - payout_min) * ((double)coins - (double)mid_coins) / ((double)mid_coins - (double)min_coins));
+                    payout = 1 - ((1 - payout_min) * ((double)coins - (double)mid_coins) / ((double)max_coins - (double)mid_coins));
                     if (payout < payout_min) payout = payout_min;
                 } else if (coins < mid_coins) {
-                    payout = 1.0 + ((payout_max - 1) * (mid_coins - coins) / (max_coins - mid_coins));
+                    payout = 1.0 + ((payout_max - 1) * (mid_coins - coins) / (mid_coins - min_coins));
                     if (payout > payout_max) payout = payout_max;
                 } else
                     return 1.0;
