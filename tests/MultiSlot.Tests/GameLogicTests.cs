@@ -251,7 +251,7 @@ namespace MultiSlot.Tests
         {
             var manager = TestGame.Start(GameLogicList.glMythicMaiden);
             manager.turn();
-            while (manager.getNextState() == GameState.gsFreespin) manager.turn();
+            while (manager.getCurrentState() == GameState.gsFreespin || manager.getNextState() == GameState.gsFreespin) manager.turn();
             double payout = manager.getPayout();
 
             manager.SetNextAdvertiser();
