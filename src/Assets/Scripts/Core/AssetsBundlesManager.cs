@@ -101,21 +101,21 @@ public class AssetsBundlesManager : MonoBehaviour
 		}
 	}
 
-	private Object LoadAssetInDabugMode (AssetBundleData assetBundle, string assetName)
+	private Object LoadAssetInDebugMode (AssetBundleData assetBundle, string assetName)
 	{
-		string rootPatch;
+		string rootPath;
 		var localizationAssetBundle = assetBundle as LocalizationAssetBundleData;
 		if (localizationAssetBundle != null) {
 			var language = string.IsNullOrEmpty(localizationAssetBundle.CurrentLanguage) ?
 				LocalizationManager.Instance.CurrentLanguage.ToString() :
 				localizationAssetBundle.CurrentLanguage;
-			rootPatch = string.Format (localizationAssetBundle.RootPath, language);
+			rootPath = string.Format (localizationAssetBundle.RootPath, language);
 		}
 		else {
-			rootPatch = assetBundle.RootPath;
+			rootPath = assetBundle.RootPath;
 		}
 			
-		var filePath = string.Format("{0}/{1}.prefab", rootPatch, assetName);
+		var filePath = string.Format("{0}/{1}.prefab", rootPath, assetName);
 		Logger.LogFormat ("Load asset in debug mode at path {0}", "ASSET_BUNDLES", filePath);
 		return Resources.LoadAssetAtPath(filePath, typeof(Object));
 	}
@@ -135,7 +135,7 @@ public class AssetsBundlesManager : MonoBehaviour
 					}
 				}
 			}
-			return LoadAssetInDabugMode(assetBundle, assetName);
+			return LoadAssetInDebugMode(assetBundle, assetName);
 		}
 		return null;
 	}

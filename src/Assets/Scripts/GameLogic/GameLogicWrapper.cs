@@ -330,9 +330,9 @@ public struct SlotColumn
     {
         get
         {
-            foreach (var candy in Rows)
+            foreach (var symbol in Rows)
             {
-                if (candy == 0) return true;
+                if (symbol == 0) return true;
             }
             return false;
         }

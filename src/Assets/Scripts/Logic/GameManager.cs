@@ -430,7 +430,7 @@ private void readConfig(IConfigmanager cm)
 			int c = 0;
 			int bl = 1;
 			int mp = 1;
-			int turn = 0;
+			int subtotal = 0;
 			int ins_exp = 0;
 			GameState state_current = GameState.gsBasic;
 			GameState state_next = GameState.gsBasic;
@@ -452,9 +452,9 @@ private void readConfig(IConfigmanager cm)
 				game.setCurrentMultipier(mp);
 			}
 			
-			if (int.TryParse(session.getValue("subtotalwin"), out turn))
+			if (int.TryParse(session.getValue("subtotalwin"), out subtotal))
 			{
-				subtotalwin = turn;
+				subtotalwin = subtotal;
 			}
 			
 			if (TryParseGameState(session.getValue("currentstate"), out state_current)

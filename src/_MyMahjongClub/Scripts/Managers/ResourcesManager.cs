@@ -135,14 +135,14 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>
 
 	private List<LocalizationFile> LoadLocalizationFilesFromFolder(String path)
 	{
-		TextAsset[] jsonTextFiles = Resources.LoadAll<TextAsset>(path);
+		TextAsset[] textFiles = Resources.LoadAll<TextAsset>(path);
 
 		List<LocalizationFile> loadedFiles = new List<LocalizationFile>();
-		foreach(TextAsset jsonTextFile in jsonTextFiles)
+		foreach(TextAsset textFile in textFiles)
 		{
-			string textOfJsonTextFile = jsonTextFile.text;
-			Resources.UnloadAsset(jsonTextFile);
-			loadedFiles.Add(new LocalizationFile(new StringReader(textOfJsonTextFile)));
+			string text = textFile.text;
+			Resources.UnloadAsset(textFile);
+			loadedFiles.Add(new LocalizationFile(new StringReader(text)));
 		}
 
 		return loadedFiles;

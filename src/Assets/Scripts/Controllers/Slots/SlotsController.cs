@@ -45,11 +45,11 @@ public class SlotsController : MonoBehaviour
 
     private void UnfreezeCards()
     {
-        foreach (var pair in freezedCopies.Values) {
-            var column = columns[pair.freezedCol];
-            column.ReplaceCardByIndex(pair.freezedRow, pair);
+        foreach (var copy in freezedCopies.Values) {
+            var column = columns[copy.freezedCol];
+            column.ReplaceCardByIndex(copy.freezedRow, copy);
 
-            pair.Unfreeze();
+            copy.Unfreeze();
         }
 
         freezedCopies.Clear();

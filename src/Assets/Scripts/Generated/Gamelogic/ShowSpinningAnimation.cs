@@ -4,7 +4,7 @@ using Dranera.Unity.Actions;
 [ActionCategory("Multi slot")]
 public class ShowSpinningAnimation : GameStateFsmAction
 {
-	private bool precessPressed = true;
+	private bool pressProcessed = true;
 	public FsmEvent noCoins;
 
 	private void FireEvent(FsmEvent fsmEvent)
@@ -20,7 +20,7 @@ public class ShowSpinningAnimation : GameStateFsmAction
 		base.OnEnter();
 
 		//init
-		precessPressed = false;
+		pressProcessed = false;
 
 		var canSpin = GameLogic.CheckSpinOpportunity();
 		betController.UpdateView();
@@ -34,7 +34,7 @@ public class ShowSpinningAnimation : GameStateFsmAction
 		{
             coinsController.ShowOutOfCoinsPopup();
 
-			precessPressed = true;
+			pressProcessed = true;
 
 			// exit
 			FireEvent(noCoins);
@@ -65,7 +65,7 @@ public class ShowSpinningAnimation : GameStateFsmAction
 
 	private void Stop()
 	{
-		precessPressed = true;
+		pressProcessed = true;
 		
 		// 1. slot controller stop
 		slotsController.Stop();
@@ -78,7 +78,7 @@ public class ShowSpinningAnimation : GameStateFsmAction
 	{
 		base.OnUpdate ();
 
-		if (spinButtonController.Pressed && !precessPressed)
+		if (spinButtonController.Pressed && !pressProcessed)
 		{
 			Stop();
 		}
