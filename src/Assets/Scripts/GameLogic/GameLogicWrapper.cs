@@ -332,7 +332,7 @@ public struct SlotColumn
         {
             foreach (var symbol in Rows)
             {
-                if (symbol == 0) return true;
+                if (symbol == Constants.SCATTER_VALUE) return true;
             }
             return false;
         }

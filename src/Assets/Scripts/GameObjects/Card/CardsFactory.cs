@@ -36,7 +36,7 @@ public class CardsFactory : MonoBehaviour
 	/// <param name="card">Card.</param>
     public AnglerWild GetSuperWild(Card card)
 	{
-	    return (AnglerWild)GetCardByKey(1);
+	    return (AnglerWild)GetCardByKey((int)GameLogic.GameSym.symWild);
 	}
 	#endregion
 

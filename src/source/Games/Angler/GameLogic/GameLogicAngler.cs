@@ -14,7 +14,7 @@ namespace GameLogic {
 		 	 foreach(GameWinRecord record_win in getListWin()){ 
 		 		   if (record_win.cells!=null){
                        foreach(GameWinCellRecord cell_win in record_win.cells){
-                           if (cell_win.win && (get_sym(cell_win.col,cell_win.row))==1){
+                           if (cell_win.win && (get_sym(cell_win.col,cell_win.row))==(int)GameSym.symWild){
                              bool is_sym=false;
                              foreach (GameCellRecordSym each in freeze_list){
                                 if (each.col==cell_win.col && each.row == cell_win.row){
@@ -26,7 +26,7 @@ namespace GameLogic {
                                   GameCellRecordSym cell = new GameCellRecordSym();
                                   cell.col =cell_win.col;
                                   cell.row=cell_win.row;
-                                  cell.sym=1;
+                                  cell.sym=(int)GameSym.symWild;
                                   freeze_list.Add(cell);
                              }                       
                            }

@@ -34,7 +34,7 @@ namespace GameLogic{
 							return true;
 						}
 						loop++;
-					}while(loop<50);
+					}while(loop<max_random_turn);
 				}
 			}
 			return false;

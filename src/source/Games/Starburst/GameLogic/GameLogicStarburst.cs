@@ -45,7 +45,7 @@ namespace GameLogic {
 			bool b_add = false;
 			for (int ii=0;ii<row;ii++){
 				for (int jj=0;jj<col;jj++){
-					if ((freeze_col[jj]==false) && (get_sym(jj,ii)==1) && (count<max_freeze_col)){
+					if ((freeze_col[jj]==false) && (get_sym(jj,ii)==(int)GameSym.symWild) && (count<max_freeze_col)){
 						count = count + 1;
 						freeze_col[jj]=true;
 						b_add = true;
@@ -59,7 +59,7 @@ namespace GameLogic {
 							GameCellRecordSym cell = new GameCellRecordSym ();
 							cell.col = ii;
 							cell.row = jj;
-							cell.sym = 1;
+							cell.sym = (int)GameSym.symWild;
 							freeze_list.Add (cell);
 						}
 					}

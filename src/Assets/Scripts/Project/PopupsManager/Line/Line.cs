@@ -124,7 +124,7 @@ public class Line : MonoBehaviour, IPoolable
                 {
                     line = new VectorLine("line", points.ToArray(), lineMaterial, lineWidth, LineType.Continuous, Joins.Weld)
                            {
-                               layer = 9
+                               layer = Constants.NGUI_LAYER
                            };
                 
                 }
