@@ -99,7 +99,7 @@ public class DiamondsController : MonoBehaviour
         if (id > 0)
         {
             yield return new WaitForSeconds(delayBeforeFX);
-            MasterAudio.PlaySound("exp-appear");
+            MasterAudio.PlaySound(Constants.Audio.FX_DIAMONS_ADD);
             diamondsFX.Play(true);
             diamonds.FinishOperation(id);
         }
@@ -118,7 +118,7 @@ public class DiamondsController : MonoBehaviour
         {
             yield return new WaitForSeconds(delayBeforeFX);
 
-            MasterAudio.PlaySound("exp-appear");
+            MasterAudio.PlaySound(Constants.Audio.FX_DIAMONS_ADD);
             diamondsFX.Play(true);
             diamonds.FinishOperation(id);
             UpdateView();

@@ -75,7 +75,7 @@ public class CardsOfFateView : MonoBehaviour
 
     private void Hide()
     {
-        MasterAudio.ChangePlaylistByName("Music", true);
+        MasterAudio.ChangePlaylistByName(Constants.Audio.MUSIC, true);
 
         gameObject.SetActive(false);
         bonusGameCardDescription.Hide();
@@ -107,7 +107,7 @@ public class CardsOfFateView : MonoBehaviour
         InitializeCards(card);
 
         currentState = State.IntroAnimation;
-        MasterAudio.PlaySound("Cards of Fate - Intro FX");
+        MasterAudio.PlaySound(Constants.Audio.CARDS_OF_FATE_INTRO_FX);
 
     }
 
@@ -131,7 +131,7 @@ public class CardsOfFateView : MonoBehaviour
 
     public void OnPlayFrameSoundAnimationEvent()
     {
-        MasterAudio.PlaySound("Fireball_Impact");
+        MasterAudio.PlaySound(Constants.Audio.FIREBALL_IMPACT);
 
     }
 
@@ -152,7 +152,7 @@ public class CardsOfFateView : MonoBehaviour
 
     public void OnChangeMusicAnimationEvent()
     {
-        MasterAudio.ChangePlaylistByName("CardsOfFateMusic", true);
+        MasterAudio.ChangePlaylistByName(Constants.Audio.CARDS_OF_FATE_MUSIC, true);
     }
 
     private void Button1Click()
@@ -183,7 +183,7 @@ public class CardsOfFateView : MonoBehaviour
     private void ButtonClick(int index)
     {
         if (currentState == State.IntroAnimation || currentState == State.Selection) {
-            MasterAudio.PlaySound("Crystal_Magic_04");
+            MasterAudio.PlaySound(Constants.Audio.CRYSTAL_MAGIC_04);
 
             foreach (var panel in cardsPanels) {
                 panel.alpha = 0f;

@@ -22,7 +22,7 @@ public class SupportMenuController : MonoBehaviour
         }
         catch
         {
-            SlibBridge.SendEvent("Failed to send mail", 111);
+            SlibBridge.SendEvent(Constants.Errors.E_111, 111);
         }
         OnHided();
     }

@@ -242,7 +242,7 @@ public class GameLogicWrapper
             if (res != null)
                 return new MemoryStream(res.bytes);
 
-            SlibBridge.SendEvent("Failed to load configuration file", 110);
+            SlibBridge.SendEvent(Constants.Errors.E_110, 110);
 
             return null;
         }
@@ -252,7 +252,7 @@ public class GameLogicWrapper
             if (res != null)
                 return new MemoryStream(res.bytes);
 
-            SlibBridge.SendEvent("Failed to load configuration file", 110);
+            SlibBridge.SendEvent(Constants.Errors.E_110, 110);
 
             return null;
         }

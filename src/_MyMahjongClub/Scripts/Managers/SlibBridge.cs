@@ -172,25 +172,25 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge> {
             try {
                 this.CurrentSyncInfo = serializer.Deserialize<SyncGameInfo>(info);
             } catch (Exception) {
-				SendEvent("Failed to deserialize json", 113L);
+				SendEvent(Constants.Errors.E_113, 113L);
                 this.CurrentSyncInfo = GetDefaultSyncInfo();
             }
 
             if (string.IsNullOrEmpty(this.CurrentSyncInfo.name)) {
-                SendEvent("Name is null or empty", 114L);
+                SendEvent(Constants.Errors.E_114, 114L);
                 this.CurrentSyncInfo.name = defaultGameName;
             }
 
             if (this.CurrentSyncInfo.texture == null) {
                 if (string.IsNullOrEmpty(this.CurrentSyncInfo.icon)) {
-                    SendEvent("Icon is null or empty", 115L);
+                    SendEvent(Constants.Errors.E_115, 115L);
                     this.CurrentSyncInfo.texture = defaultTexture;
                 } else {
                     StartCoroutine(LoadTexture(this.CurrentSyncInfo.icon));
                 }
             }
         } else {
-            SendEvent("Sync info is null or empty", 112L);
+            SendEvent(Constants.Errors.E_112, 112L);
             this.CurrentSyncInfo = GetDefaultSyncInfo();
         }
     }
@@ -214,7 +214,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge> {
 			if (this.CurrentSyncInfo != null) {
 				this.CurrentSyncInfo.texture = defaultTexture;
 			}
-            SendEvent("Failed to load texture", 116L);
+            SendEvent(Constants.Errors.E_116, 116L);
         }
         www.Dispose();
     }

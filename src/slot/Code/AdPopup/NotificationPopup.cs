@@ -48,7 +48,7 @@ public class NotificationPopup : BonusGamePopup
         string coinsString = bonusCoins.ToString(CultureInfo.InvariantCulture);
         additionalCoins.text = coinsString;
         StartCoroutine(ShowOdometer(coins));
-        MasterAudio.PlaySound("win-long_4");
+        MasterAudio.PlaySound(Constants.Audio.NOTIFICATION_POPUP_1);
         var spin = GameContext.GameLogic.Turn;
         SlibBridge.SendEvent(string.Format("Notif_Ad_Show_{0}", spin), 4);
     }
@@ -85,7 +85,7 @@ public class NotificationPopup : BonusGamePopup
     {
         yield return StartCoroutine(AnimateAndHide(youGotBonus, "Close"));
         SetSyncInfo();
-        MasterAudio.PlaySound("win-med_4");
+        MasterAudio.PlaySound(Constants.Audio.NOTIFICATION_POPUP_2);
         yield return StartCoroutine(AnimateAndShow(tryNewSlot, "Open"));
         var spin = GameContext.GameLogic.Turn;
         SlibBridge.SendEvent(string.Format("Notif_Ad_Show_Second_{0}", spin), 7);

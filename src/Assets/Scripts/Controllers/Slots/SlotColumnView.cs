@@ -189,10 +189,10 @@ public class SlotColumnView : MonoBehaviour
         const UITweener.Method tweenMethod = UITweener.Method.EaseOut;
 
         if (generatedColumn.ContainsScatter) {
-            MasterAudio.PlaySound("fx-reel-stop-bonus");
+            MasterAudio.PlaySound(Constants.Audio.FX_REEL_STOP_BONUS);
         }
         else {
-            MasterAudio.PlaySound("reel-stop");
+            MasterAudio.PlaySound(Constants.Audio.REEL_STOP);
         }
         var delegate_ = finishAnimationEventDelegate;
         Tween(target, time, tweenMethod, delegate_);

@@ -132,7 +132,7 @@ public class SlotsController : MonoBehaviour
         var column = (SlotColumnView) sender;
         column.AnimationFinish -= ColumnNumberWithSecondScatter_AnimationFinish;
 
-        MasterAudio.PlaySound("fx-reel-stop-drum-roll");
+        MasterAudio.PlaySound(Constants.Audio.FX_REEL_STOP_DRUM_ROLL);
         foreach (var c in columns) {
             c.ActivateDramaticallyAnimation();
         }
@@ -146,7 +146,7 @@ public class SlotsController : MonoBehaviour
 
             UnfreezeCards();
 
-            MasterAudio.StopAllOfSound("fx-reel-stop-drum-roll");
+            MasterAudio.StopAllOfSound(Constants.Audio.FX_REEL_STOP_DRUM_ROLL);
             OnAnimationFinish();
         }
     }

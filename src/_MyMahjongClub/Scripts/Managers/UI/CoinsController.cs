@@ -85,7 +85,7 @@ public class CoinsController : MonoBehaviour {
 
 	public void ShowAddCoinsAnimation()
 	{
-		MasterAudio.PlaySound("fx-coin-add");
+		MasterAudio.PlaySound(Constants.Audio.FX_COIN_ADD);
 		this.coinsFX.Play();
 		this.UpdateView();
 	}
@@ -170,7 +170,7 @@ public class CoinsController : MonoBehaviour {
 
 	private void FinishOperationAnimation(int id)
 	{
-		MasterAudio.PlaySound("fx-coin-add");
+		MasterAudio.PlaySound(Constants.Audio.FX_COIN_ADD);
 		this.coinsFX.Play(withChildren: true);
 		this.coins.FinishOperation(id);
 		this.UpdateView();

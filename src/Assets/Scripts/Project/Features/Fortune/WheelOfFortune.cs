@@ -177,7 +177,7 @@ public class WheelOfFortune : AdvertisementController
 
     private void Hide()
     {
-        BaseGenericSingleton<AudioManager>.Instance.ChangePlaylist("Music");
+        BaseGenericSingleton<AudioManager>.Instance.ChangePlaylist(Constants.Audio.MUSIC);
         view.SetActive(false);
         OnHided(coins);
     }
@@ -208,7 +208,7 @@ public class WheelOfFortune : AdvertisementController
 
     private IEnumerator Intro()
     {
-        BaseGenericSingleton<AudioManager>.Instance.ChangePlaylist("Wheel Of Fortune");
+        BaseGenericSingleton<AudioManager>.Instance.ChangePlaylist(Constants.Audio.WHEEL_OF_FORTUNE);
         
         view.SetActive(true);
         button.isEnabled = false;
