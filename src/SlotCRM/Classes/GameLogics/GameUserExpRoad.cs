@@ -117,7 +117,7 @@ namespace GameLogic
             else {
                 int mid_coins = (max_coins + min_coins) / 2;
                 if (coins > mid_coins) {
-                    payout = 1 - ((1 - payout_min) * ((double)coins - (double)mid_coins) / ((double)max_coins - (double)mid_coins));
+                    payout = 1 - ((1 - payout_min) * (coins - mid_coins) / (max_coins - mid_coins));
                     if (payout < payout_min) payout = payout_min;
                 } else if (coins < mid_coins) {
                     payout = 1.0 + ((payout_max - 1) * (mid_coins - coins) / (mid_coins - min_coins));
@@ -131,7 +131,7 @@ namespace GameLogic
         public double approx(double payout, double to_payout)
         {
             if (mode == GameLevelScenMode.smSpin) {
-                double revers = ((double)startCountSpin - (double)currentSpin) / (double)startCountSpin;
+                double revers = (double)(startCountSpin - currentSpin) / startCountSpin;
                 double dpay = to_payout - payout;
                 return dpay * revers * revers + payout;
             } else

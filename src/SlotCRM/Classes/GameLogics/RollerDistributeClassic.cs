@@ -187,7 +187,7 @@ namespace GameLogic
                 if (payline_cfg[i].sym <= max_num_sym) {
                     for (int j = 0; j < distribute.Count; j++) {
                         bool in_class_win = false;
-                        if ((int)payline_cfg[i].type == (int)GameTypeWin.wtPayline) {
+                        if (payline_cfg[i].type == GameTypeWin.wtPayline) {
                             if (distribute[j].type == GameClassWin.cwSmall || distribute[j].type == GameClassWin.cwMedium || distribute[j].type == GameClassWin.cwBig || distribute[j].type == GameClassWin.cwExtraBig || distribute[j].type == GameClassWin.cwUltraBig) {
                                 if (payline_cfg[i].value >= distribute[j].min_value && payline_cfg[i].value < distribute[j].max_value) {
                                     in_class_win = true;
@@ -195,7 +195,7 @@ namespace GameLogic
                             }
                         }
 
-                        if ((int)payline_cfg[i].type == (int)GameTypeWin.wtPayline) {
+                        if (payline_cfg[i].type == GameTypeWin.wtPayline) {
                             if (distribute[j].type == GameClassWin.cw5OfKind) {
                                 if (payline_cfg[i].value >= distribute[j].min_value && payline_cfg[i].value < distribute[j].max_value) {
                                     if (payline_cfg[i].num == col) {
@@ -252,7 +252,7 @@ namespace GameLogic
         {
             int ind_size = index_roller[roll][wild] != null ? index_roller[roll][wild].Length : 0;
             if (ind_size > 0) {
-                int rn = (int)Math.Round((double)random.NextDouble() * roller_cfg[roll].Length) % roller_cfg[roll].Length;
+                int rn = (int)Math.Round(random.NextDouble() * roller_cfg[roll].Length) % roller_cfg[roll].Length;
                 if (rn < ind_size)
                     return true;
                 else
@@ -358,7 +358,7 @@ namespace GameLogic
                         int min_value = distribute[index].min_value;
                         int max_value = distribute[index].max_value;
                         do {
-                            select_sym = select_WinClass_sym[(int)Math.Round((double)random.NextDouble() * select_WinClass_sym.Length) % select_WinClass_sym.Length];
+                            select_sym = select_WinClass_sym[(int)Math.Round(random.NextDouble() * select_WinClass_sym.Length) % select_WinClass_sym.Length];
                             select_min_num = index_select_WinClass_num[(int)current][select_sym];
                             if (select_sym >= 0 && select_min_num > 0) {
                                 bool left = getLeftOrRight();
@@ -372,7 +372,7 @@ namespace GameLogic
                     }
                 } else if (is_specsym(current)) {
                     if (select_WinClass_sym != null && select_WinClass_sym.Length > 0) {
-                        select_sym = select_WinClass_sym[(int)Math.Round((double)random.NextDouble() * select_WinClass_sym.Length) % select_WinClass_sym.Length];
+                        select_sym = select_WinClass_sym[(int)Math.Round(random.NextDouble() * select_WinClass_sym.Length) % select_WinClass_sym.Length];
                         select_min_num = index_select_WinClass_num[(int)current][select_sym];
                         if (select_sym >= 0 && select_min_num > 0) {
                             return turn_specsym(select_sym, select_min_num);
@@ -544,7 +544,7 @@ namespace GameLogic
         {
             int i = 0;
             // выбрать случайную ставочную линию
-            int sel_betline = (int)Math.Round((double)random.NextDouble() * betline_cfg.Length) % betline_cfg.Length;
+            int sel_betline = (int)Math.Round(random.NextDouble() * betline_cfg.Length) % betline_cfg.Length;
             for (; i < num; i++) { // Для выбранной ставчоной линии распроделить искомые символы
                 int nj = get_nj(i, is_left);
                 pos[nj] = getRandomPosOfRoll(nj, sym, is_random_usewild(nj));
@@ -581,7 +581,7 @@ namespace GameLogic
                 use_roll = new bool[pos.Length];
                 while (i < num) {
                     ind = 0;
-                    int sel = (int)Math.Round((double)random.NextDouble() * (allow_specsym_roll_num - i)) % (allow_specsym_roll_num - i);
+                    int sel = (int)Math.Round(random.NextDouble() * (allow_specsym_roll_num - i)) % (allow_specsym_roll_num - i);
                     while (sel >= 0) {
                         if (allow_specsym_roll[ind] && !use_roll[ind]) {
                             sel--;
@@ -616,7 +616,7 @@ namespace GameLogic
         private void applyPosOfRollUseMaxShift(int shift)
         {
             for (int i = 0; i < pos.Length; i++) {
-                int sel = (int)Math.Round((double)(random.NextDouble()) * shift) % shift;
+                int sel = (int)Math.Round(random.NextDouble() * shift) % shift;
                 if (sel < roller_cfg[i].Length)
                     pos[i] = (pos[i] - sel + roller_cfg[i].Length) % roller_cfg[i].Length;
             }
@@ -633,7 +633,7 @@ namespace GameLogic
 
         protected int getRandomPosOfRoll(int roll)
         {
-            return (int)Math.Round((double)random.NextDouble() * roller_cfg[roll].Length) % roller_cfg[roll].Length;
+            return (int)Math.Round(random.NextDouble() * roller_cfg[roll].Length) % roller_cfg[roll].Length;
         }
 
         protected int getRandomPosOfRoll(int roll, int sym, bool use_wild)
@@ -643,7 +643,7 @@ namespace GameLogic
             int roll_size = ind_size + ind_size_wild;
             if (roll_size == 0)
                 return getRandomPosOfRoll(roll);
-            int rn = (int)Math.Round((double)random.NextDouble() * roll_size) % roll_size;
+            int rn = (int)Math.Round(random.NextDouble() * roll_size) % roll_size;
             if (rn < ind_size)
                 return index_roller[roll][sym][rn];
             else
@@ -728,7 +728,7 @@ namespace GameLogic
         protected GameClassWin getRandomClassWin()
         {
             if (distributeMap != null && distributeMap.Length > 0) {
-                return distributeMap[(int)Math.Round((double)random.NextDouble() * distributeMap.Length) % distributeMap.Length];
+                return distributeMap[(int)Math.Round(random.NextDouble() * distributeMap.Length) % distributeMap.Length];
             }
             return GameClassWin.cwNone;
         }

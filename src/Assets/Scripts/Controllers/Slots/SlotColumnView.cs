@@ -173,7 +173,7 @@ public class SlotColumnView : MonoBehaviour
 
         var target = GetRotationTargetPosition();
         var distance = CachedTransform.localPosition.y - target;
-        var cardsPassed = (float)Math.Abs(distance) / cellHight;
+        var cardsPassed = Math.Abs(distance) / cellHight;
         var time = cardsPassed / dramaticRotationSpeed;
 
         var delegate_ = endRotationEventDelegate;
@@ -204,7 +204,7 @@ public class SlotColumnView : MonoBehaviour
 
         var target = GetRotationTargetPosition();
         var distance = CachedTransform.localPosition.y - target;
-        var cardsPassed = (float)Math.Abs(distance) / cellHight;
+        var cardsPassed = Math.Abs(distance) / cellHight;
         var time = cardsPassed / rotationSpeed;
 
         var delegate_ = endRotationEventDelegate;
@@ -218,7 +218,7 @@ public class SlotColumnView : MonoBehaviour
 
         var target = GetRotationTargetPosition();
         var distance = CachedTransform.localPosition.y - target;
-        var cardsPassed = (float)Math.Abs(distance) / cellHight;
+        var cardsPassed = Math.Abs(distance) / cellHight;
         var time = cardsPassed / rotationSpeed;
 
         var delegate_ = endRotationEventDelegate;

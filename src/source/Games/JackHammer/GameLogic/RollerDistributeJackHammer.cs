@@ -42,7 +42,7 @@ namespace GameLogic{
 		 
 		protected override bool turn_betline(int sym,int num,bool is_left){
 			setRandomPos();
-			int line = (int)Math.Round(random.NextDouble() * (double)  betline_cfg.Length) % betline_cfg.Length;
+			int line = (int)Math.Round(random.NextDouble() * betline_cfg.Length) % betline_cfg.Length;
 			for (int ii=0;ii<num;ii++){
 				int nj = get_nj(ii,is_left);
 				int roll= win2roller (nj,betline_cfg[line][nj]);
