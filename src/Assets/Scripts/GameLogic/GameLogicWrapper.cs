@@ -187,27 +187,21 @@ public class GameLogicWrapper
             {
                 if (!isThere5OfKindEntry && record.classWin == GameClassWin.cw5OfKind)
                 {
-                    GameTotalWinRecord win = ConvertToWinRecord(record);
-
-                    res.Add(win);
+                    res.Add(ConvertToWinRecord(record));
 
                     isThere5OfKindEntry = true;
                 }
 
                 if (!isThereFreeSpinEntry && record.classWin == GameClassWin.cwFreeSpin)
                 {
-                    GameTotalWinRecord win = ConvertToWinRecord(record);
-
-                    res.Add(win);
+                    res.Add(ConvertToWinRecord(record));
 
                     isThereFreeSpinEntry = true;
                 }
 
                 if (!isThereAdvertiserEntry && record.classWin == GameClassWin.cwAdvertise)
                 {
-                    GameTotalWinRecord win = ConvertToWinRecord(record);
-
-                    res.Add(win);
+                    res.Add(ConvertToWinRecord(record));
 
                     isThereAdvertiserEntry = true;
                 }

@@ -33,7 +33,7 @@ public class LocalizationManager : BaseGenericSingleton<LocalizationManager>
                 return translation;
             }
         }
-        return new LocalizationFile.Translation(String.Format("{0}", key), null, null);
+        return new LocalizationFile.Translation(key, null, null);
     }
 
     public string GetTranslationText(string key)

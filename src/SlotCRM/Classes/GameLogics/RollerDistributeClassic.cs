@@ -416,8 +416,7 @@ namespace GameLogic
 
         protected virtual int get_sym(int x, int y)
         {
-            int sym = roller_cfg[x][(pos[x] + y) % roller_cfg[x].Length];
-            return sym;
+            return roller_cfg[x][(pos[x] + y) % roller_cfg[x].Length];
         }
 
         private int get_betline_win_one(int i, bool is_left)

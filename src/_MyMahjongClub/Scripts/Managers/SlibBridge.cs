@@ -45,13 +45,11 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge> {
     }
 
     private static string GetAdditionalSyncInfo() {
-        string result = CallStaticString("GetAdditionalSyncInfo");
-        return result;
+        return CallStaticString("GetAdditionalSyncInfo");
     }
 
     public static string GetConfig() {
-        string result = CallStaticString("GetConfig");
-        return result;
+        return CallStaticString("GetConfig");
     }
 
     public static bool IsNotificationSync() {
@@ -155,8 +153,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge> {
         if (!Application.isEditor) {
             try {
                 AndroidJavaClass syncBridge = new AndroidJavaClass("com.lanrizo.slib.Bridge");
-                string result = syncBridge.CallStatic<string>(methodName);
-                return result;
+                return syncBridge.CallStatic<string>(methodName);
             } catch (Exception e) {
 				SendEvent("error during slib bridge function call", 100L);
                 Logger.LogError(e.Message);

@@ -176,8 +176,7 @@ public class SlotColumnView : MonoBehaviour
         var cardsPassed = Math.Abs(distance) / cellHight;
         var time = cardsPassed / dramaticRotationSpeed;
 
-        var delegate_ = endRotationEventDelegate;
-        Tween(target, time, UITweener.Method.Linear, delegate_);
+        Tween(target, time, UITweener.Method.Linear, endRotationEventDelegate);
     }
 
     protected void EndRotation()
@@ -194,8 +193,7 @@ public class SlotColumnView : MonoBehaviour
         else {
             MasterAudio.PlaySound(Constants.Audio.REEL_STOP);
         }
-        var delegate_ = finishAnimationEventDelegate;
-        Tween(target, time, tweenMethod, delegate_);
+        Tween(target, time, tweenMethod, finishAnimationEventDelegate);
     }
 
     protected void QuickRotation()
@@ -207,9 +205,8 @@ public class SlotColumnView : MonoBehaviour
         var cardsPassed = Math.Abs(distance) / cellHight;
         var time = cardsPassed / rotationSpeed;
 
-        var delegate_ = endRotationEventDelegate;
         const UITweener.Method tweenMethod = UITweener.Method.EaseInOut;
-        Tween(target, time / 4f, tweenMethod, delegate_);
+        Tween(target, time / 4f, tweenMethod, endRotationEventDelegate);
     }
 
     protected void Rotation()
@@ -221,9 +218,8 @@ public class SlotColumnView : MonoBehaviour
         var cardsPassed = Math.Abs(distance) / cellHight;
         var time = cardsPassed / rotationSpeed;
 
-        var delegate_ = endRotationEventDelegate;
         const UITweener.Method tweenMethod = UITweener.Method.EaseInOut;
-        Tween(target, time, tweenMethod, delegate_);
+        Tween(target, time, tweenMethod, endRotationEventDelegate);
     }
 
     protected void StartRotation()

@@ -6,9 +6,7 @@ public class IfSpinButtonPressed : ConditionState
     protected override bool Condition()
     {
         
-        var result = spinButtonController.Pressed
+        return spinButtonController.Pressed
             || (GameContext.GameLogic.SpinResult.StarburstLine!=null);
-
-        return result;
     }
 }

@@ -6,8 +6,6 @@ public class ShowAllPayLines : TerminatedAction
 {
     protected override ExecutingAction GetAction()
 	{
-	    var gameLogic = GameLogic;
-	    var spinResult = gameLogic.SpinResult;
-		return winVisualiser.GetShowAllLinesAction(spinResult);
+		return winVisualiser.GetShowAllLinesAction(GameLogic.SpinResult);
 	}
 }

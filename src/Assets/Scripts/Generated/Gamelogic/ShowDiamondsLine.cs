@@ -13,8 +13,7 @@ public class ShowDiamondsLine : GameStateFsmAction
 
         var waitValue = wait.Value;
 
-        var gameLogic = GameLogic;
-        var spinResult = gameLogic.SpinResult;
+        var spinResult = GameLogic.SpinResult;
         var actions = new List<ExecutingAction>();
 
         if (!spinResult.IsCompleteSpecialAction())

@@ -14,8 +14,7 @@ public class ShowSinglePayLine : TerminatedAction
 
     protected override ExecutingAction GetAction()
 	{
-		var gameLogic = GameLogic;
-		var spinResult = gameLogic.SpinResult;
+		var spinResult = GameLogic.SpinResult;
 		
 		var line = spinResult.AllSimpleLines[lineIndex.Value];
 		

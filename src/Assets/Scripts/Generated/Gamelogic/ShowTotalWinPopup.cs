@@ -57,8 +57,7 @@ public class ShowTotalWinPopup : GameStateFsmAction
         {
             if (win.classWin == global::GameLogic.GameClassWin.cw5OfKind)
             {
-                var act = new ShowPopupAction(winPopup, win.classWin, win.value);
-                return act;
+                return new ShowPopupAction(winPopup, win.classWin, win.value);
             }
         }
         return null;
@@ -73,8 +72,7 @@ public class ShowTotalWinPopup : GameStateFsmAction
                 || win.classWin == global::GameLogic.GameClassWin.cwUltraBig)
             {
                 Logger.LogFormat("Has WinSize win {0}", "GameLogic", win.classWin);
-                var act = new ShowPopupAction(winPopup, win.classWin, win.value);
-                return act;
+                return new ShowPopupAction(winPopup, win.classWin, win.value);
             }
         }
 

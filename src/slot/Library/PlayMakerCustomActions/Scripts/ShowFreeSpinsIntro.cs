@@ -29,8 +29,7 @@ public class ShowFreeSpinsIntro: GameStateFsmAction
         {
             if (resultWin.classWin == global::GameLogic.GameClassWin.cwFreeSpin)
             {
-                var action = new ShowPopupAction(winPopup, resultWin.classWin, resultWin.value);
-                return action;
+                return new ShowPopupAction(winPopup, resultWin.classWin, resultWin.value);
             }
         }
         return null;

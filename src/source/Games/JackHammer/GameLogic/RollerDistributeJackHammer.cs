@@ -95,8 +95,7 @@ namespace GameLogic{
 		
 		protected override int get_sym(int x,int y){
 		  	int roll = win2roller(x,y);
-			int sym = roller_cfg [roll] [pos [roll] % roller_cfg [roll].Length];
-			return sym;
+			return roller_cfg [roll] [pos [roll] % roller_cfg [roll].Length];
 		}
 
 		
