@@ -38,9 +38,6 @@ public class CardsFactory : MonoBehaviour
 	{
 	    return (AnglerWild)GetCardByKey((int)GameLogic.GameSym.symWild);
 	}
-	#endregion
-
-	#region MyRegion
 
     public Card GetCardByKey(int key)
 	{

@@ -67,7 +67,6 @@ public class ShowSpinningAnimation : GameStateFsmAction
 	{
 		pressProcessed = true;
 		
-		// 1. slot controller stop
 		slotsController.Stop();
 
 		spinButtonController.Pressed = false;
