@@ -13,8 +13,7 @@ namespace GameLogic
                 res = new int[list.Length][];
                 for (int i = 0; i < list.Length; i++)
                 {
-                    int[] tmp = a_intval2(list[i]);
-                    res[i] = tmp;
+                    res[i] = a_intval2(list[i]);
                 }
             }
             return res;
@@ -94,8 +93,7 @@ namespace GameLogic
                 res = new double[list.Length][];
                 for (int i = 0; i < list.Length; i++)
                 {
-                    double[] tmp = a_floatval2(list[i]);
-                    res[i] = tmp;
+                    res[i] = a_floatval2(list[i]);
                 }
             }
             return res;
